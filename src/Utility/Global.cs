@@ -1,5 +1,3 @@
-using BRIRAZO.Common.Utility;
-using BRIRAZO.Utility;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
-using BRIRAZO.Utility;
+using BKB.Utility;
 using MELLETRA.Resources;
 using MELLETRA.Profiles;
 

@@ -63,7 +63,7 @@ namespace MELLETRA.Utility
         /// token takes effect on the next request. A timeout of zero or less leaves the client's
         /// default in place.
         /// </summary>
-        public IRestResponse Execute(RestRequest request, int timeoutSeconds = 0)
+        public IRestResponse Execute(IRestRequest request, int timeoutSeconds = 0)
         {
             ArgumentAssert.IsNotNull(request, "request");
 
@@ -101,7 +101,7 @@ namespace MELLETRA.Utility
             return _response;
         }
 
-        public T Execute<T>(RestRequest request, int timeoutSeconds = 0) where T : new()
+        public T Execute<T>(IRestRequest request, int timeoutSeconds = 0) where T : new()
         {
             ArgumentAssert.IsNotNull(request, "request");
 

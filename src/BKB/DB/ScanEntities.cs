@@ -1,0 +1,56 @@
+using System;
+
+namespace BKB.DB
+{
+    /// <summary>
+    /// 本地扫描记录
+    /// </summary>
+    public class ScanInfo
+    {
+        public string ID { get; set; }
+        public string FilePath { get; set; }
+        public string OwnerID { get; set; }
+        public string WordsLocal { get; set; }
+        public DateTime CreateDT { get; set; }
+    }
+
+    /// <summary>
+    /// 云端的一张扫描图片和它的文字
+    /// </summary>
+    public class ScanMy
+    {
+        public string RelativeImageFileName { get; set; }
+        public string FullImageFileName { get; set; }
+        public string RelativeTxtFileName { get; set; }
+        public string FullTxtFileName { get; set; }
+        public string CreatTime { get; set; }
+    }
+
+    /// <summary>
+    /// 教材及其学段学科、出版社名称
+    /// </summary>
+    public class TextBookFull
+    {
+        public string ID { get; set; }
+        public string Name { get; set; }
+        public string LearningStageSubjectID { get; set; }
+        public string LearningStageSubjectName { get; set; }
+        public string PublisherID { get; set; }
+        public string PublisherName { get; set; }
+    }
+
+    /// <summary>
+    /// 返回给页面的一对值
+    /// </summary>
+    public class o<T1, T2>
+    {
+        public o(T1 item1, T2 item2)
+        {
+            Item1 = item1;
+            Item2 = item2;
+        }
+
+        public T1 Item1 { get; set; }
+        public T2 Item2 { get; set; }
+    }
+}
