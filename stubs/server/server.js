@@ -1,0 +1,107 @@
+// Stand-in for the program's REST backend, which cannot be had here. Plain Node.js on
+// localhost (PORT, default 5050): the routes the client calls, state in memory, its data from
+// data.json beside it. Replies are {IsSuccess, OutputMessage, Data}; each request is logged.
+'use strict';
+const http = require('http');
+const fs = require('fs');
+const path = require('path');
+const crypto = require('crypto');
+const querystring = require('querystring');
+
+const PORT = Number(process.env.PORT || 5050);
+const data = JSON.parse(fs.readFileSync(path.join(__dirname, 'data.json'), 'utf8'));
+
+// token -> student; every token handed out stays valid for its student
+const tokens = new Map([[data.student.Token, data.student]]);
+const explainLogs = new Map();
+let lastLogId = 0;
+const sysLogCounts = new Map();
+
+const ok = (d) => ({ IsSuccess: true, OutputMessage: '', Data: d });
+const fail = (message) => ({ IsSuccess: false, OutputMessage: message, Data: null });
+
+// student routes need a known token; the others answer anyone
+const STUDENT_ROUTE = /^api\/v1\/(studentspace|storage|syslog|media)\//;
+
+const routes = [
+  ['GET', /^api\/v1\/test\/testapi$/, () => ok('ok')],
+  ['GET', /^api\/v1\/studentspace\/student\/newtask$/, (c) =>
+    ok({ NewAssignment: c.student.NewAssignment, NewCorrect: c.student.NewCorrect })],
+  ['POST', /^api\/v1\/studentspace\/explain\/log\/create$/, (c) => {
+    const id = String(++lastLogId);
+    const f = c.form;
+    explainLogs.set(id, { ID: id, StudentID: c.student.ID, ExplainID: f.ExplainID, QuestionID: f.QuestionID,
+      QuestionType: Number(f.QuestionType), ClassID: f.ClassID, Model: Number(f.Model),
+      Seconds: 0, Ended: false, last: Date.now() });
+    console.log('explain log %s created: %j', id, f);
+    return ok(id);
+  }],
+  ['GET', /^api\/v1\/studentspace\/explain\/log\/([^/]+)\/(time|end)$/, (c) => {
+    const log = explainLogs.get(c.match[1]);
+    if (!log || log.StudentID !== c.student.ID) return fail('讲解日志不存在');
+    const now = Date.now();
+    log.Seconds += Math.round((now - log.last) / 1000);
+    log.last = now;
+    if (c.match[2] === 'end') log.Ended = true;
+    console.log('explain log %s: %d s watched%s', log.ID, log.Seconds, log.Ended ? ', ended' : '');
+    return ok(String(log.Seconds));
+  }],
+  ['GET', /^api\/v1\/syslog\/(scanlog|ocrlog)\/4$/, (c) => {
+    const key = c.student.ID + '/' + c.match[1];
+    sysLogCounts.set(key, (sysLogCounts.get(key) || 0) + 1);
+    return ok(String(sysLogCounts.get(key)));
+  }],
+  ['GET', /^api\/v1\/dict\/version$/, () => ok(data.versions)],
+  ['GET', /^api\/v1\/dict\/code_textbook\/([^/]+)\/(chapters|knowledges)$/, (c) => {
+    const rows = data[c.match[2]][c.match[1]];
+    return rows ? ok(rows) : fail('教材不存在');
+  }],
+  ['GET', /^api\/v1\/dict\/([a-z_]+)\/list$/, (c) => {
+    const rows = data.dict[c.match[1]];
+    return rows ? ok(rows) : fail('字典表不存在');
+  }],
+];
+
+function send(res, status, body, headers) {
+  const text = JSON.stringify(body);
+  res.writeHead(status, Object.assign({ 'Content-Type': 'application/json; charset=utf-8',
+    'Content-Length': Buffer.byteLength(text) }, headers));
+  res.end(text);
+}
+
+function readForm(req) {
+  return new Promise((resolve) => {
+    const chunks = [];
+    req.on('data', (d) => chunks.push(d));
+    req.on('end', () => resolve(querystring.parse(Buffer.concat(chunks).toString('utf8'))));
+  });
+}
+
+const server = http.createServer(async (req, res) => {
+  const url = new URL(req.url, 'http://localhost');
+  const route = url.pathname.replace(/^\/+/, '');
+  const student = tokens.get(req.headers.authorization);
+  res.on('finish', () => console.log('%s %s -> %d', req.method, req.url, res.statusCode));
+  try {
+    const found = routes.find(([m, re]) => m === req.method && re.test(route));
+    if (!found) return send(res, 404, fail('接口不存在'));
+    if (STUDENT_ROUTE.test(route) && !student) {
+      return send(res, 401, fail('用户未登录或登录已过期'), { state: '1' });
+    }
+    const c = { match: route.match(found[1]), student, query: url.searchParams, form: {} };
+    if (req.method === 'POST') c.form = await readForm(req);
+    const body = await found[2](c);
+    const headers = {};
+    if (student) {
+      const next = 'tok-' + student.ID + '-' + crypto.randomBytes(8).toString('hex');
+      tokens.set(next, student);
+      headers.Authorization = next;
+    }
+    send(res, 200, body, headers);
+  } catch (e) {
+    console.error(e);
+    send(res, 500, fail(e.message));
+  }
+});
+
+server.listen(PORT, '127.0.0.1', () => console.log('server stand-in on http://localhost:%d/', PORT));
