@@ -15,11 +15,22 @@ test: build
 	dotnet test --no-build tests/MELLETRA.Tests.csproj; status=$$?; \
 	$(MAKE) --no-print-directory stop; exit $$status
 
-# The REST backend stand-in on localhost:5050 (its log in .run/server.log).
-services:
-	mkdir -p $(RUN_DIR)
+# Waits until something listens on the given local port.
+wait_port = for i in $$(seq 100); do (echo > /dev/tcp/127.0.0.1/$(1)) 2>/dev/null && exit 0; sleep 0.2; done; echo "nothing on port $(1)"; exit 1
+
+stubs/server/node_modules: stubs/server/package-lock.json
+	cd stubs/server && npm ci --no-audit --no-fund
+	touch $@
+
+# Azurite (the Azure blob service emulator) on localhost:10000, its data in .run/azurite, cleared
+# each time; then the REST backend stand-in on localhost:5050 (its log in .run/server.log).
+services: stubs/server/node_modules
+	rm -rf $(RUN_DIR)/azurite && mkdir -p $(RUN_DIR)/azurite
+	stubs/server/node_modules/.bin/azurite-blob --blobHost 127.0.0.1 --blobPort 10000 --location $(RUN_DIR)/azurite \
+		--skipApiVersionCheck --loose > $(RUN_DIR)/azurite.log 2>&1 & echo $$! > $(RUN_DIR)/azurite.pid
+	@$(call wait_port,10000)
 	node stubs/server/server.js > $(RUN_DIR)/server.log 2>&1 & echo $$! > $(RUN_DIR)/server.pid
-	@for i in $$(seq 50); do (echo > /dev/tcp/127.0.0.1/5050) 2>/dev/null && exit 0; sleep 0.2; done; echo "server stand-in did not start"; exit 1
+	@$(call wait_port,5050)
 
 stop:
 	-@for f in $(RUN_DIR)/*.pid; do [ -f "$$f" ] && kill `cat $$f` 2>/dev/null; rm -f "$$f"; done; true

@@ -341,7 +341,7 @@ namespace MELLETRA.Utility
                 return false;
             }
 
-            Uri azureUri = new Uri(string.Format(Resources.Config.Azure_FileUrlWithoutToken, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName, Global.currentStudent.Student.ID, fileName));
+            Uri azureUri = new Uri(string.Format(Resources.Config.Azure_FileUrlWithoutToken, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName, fileName));
             return AzureHelper.Instance.DeleteBlobBy(sasToken, azureUri);
         }
 

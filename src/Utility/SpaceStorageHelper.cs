@@ -97,7 +97,7 @@ namespace MELLETRA.Utility
             {
                 return false;
             }
-            Uri fileUri = new Uri(string.Format(Config.Azure_FileUrlWithoutToken, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName,Global.currentStudent.Student.ID, fileName));
+            Uri fileUri = new Uri(string.Format(Config.Azure_FileUrlWithoutToken, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName, fileName));
             return MELLETRA.Utility.Azure.AzureHelper.Instance.DeleteBlobBy(saPublicToken, fileUri);
         }
         #endregion

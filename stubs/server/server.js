@@ -1,15 +1,42 @@
 // Stand-in for the program's REST backend, which cannot be had here. Plain Node.js on
 // localhost (PORT, default 5050): the routes the client calls, state in memory, its data from
 // data.json beside it. Replies are {IsSuccess, OutputMessage, Data}; each request is logged.
+// Storage SAS tokens are made for the Azure blob service emulator (Azurite, BLOB_PORT 10000).
 'use strict';
 const http = require('http');
 const fs = require('fs');
 const path = require('path');
 const crypto = require('crypto');
 const querystring = require('querystring');
+const { BlobServiceClient, StorageSharedKeyCredential, generateBlobSASQueryParameters,
+  ContainerSASPermissions } = require('@azure/storage-blob');
 
 const PORT = Number(process.env.PORT || 5050);
 const data = JSON.parse(fs.readFileSync(path.join(__dirname, 'data.json'), 'utf8'));
+
+// The emulator's development account (its documented name and key).
+const ACCOUNT = 'devstoreaccount1';
+const credential = new StorageSharedKeyCredential(ACCOUNT,
+  'Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==');
+const blobService = new BlobServiceClient(
+  'http://127.0.0.1:' + (process.env.BLOB_PORT || 10000) + '/' + ACCOUNT, credential);
+const containers = { CoreStorageAccount: ACCOUNT, CoreContainerName: 'core',
+  SchoolStorageAccount: ACCOUNT, SchoolContainerName: 'school' };
+
+// SAS tokens travel encrypted as the client's SymmetricEncryptUtility expects: TripleDES (CBC,
+// PKCS7) with the S_KEY and S_IV of the program's App.config, base64.
+const appConfig = fs.readFileSync(path.join(__dirname, '..', '..', 'src', 'App.config'), 'utf8');
+const setting = (key) => Buffer.from(appConfig.match(new RegExp('key="' + key + '" value="([^"]+)"'))[1], 'base64');
+function encrypt(text) {
+  const cipher = crypto.createCipheriv('des-ede3-cbc', setting('S_KEY'), setting('S_IV'));
+  return Buffer.concat([cipher.update(text, 'utf8'), cipher.final()]).toString('base64');
+}
+
+function containerSas(containerName, permissions) {
+  return generateBlobSASQueryParameters({ containerName, version: '2018-03-28',
+    permissions: ContainerSASPermissions.parse(permissions),
+    startsOn: new Date(Date.now() - 5 * 60000), expiresOn: new Date(Date.now() + 3600000) }, credential).toString();
+}
 
 // token -> student; every token handed out stays valid for its student
 const tokens = new Map([[data.student.Token, data.student]]);
@@ -51,6 +78,10 @@ const routes = [
     sysLogCounts.set(key, (sysLogCounts.get(key) || 0) + 1);
     return ok(String(sysLogCounts.get(key)));
   }],
+  ['GET', /^api\/v1\/studentspace\/student\/classes$/, (c) => ok(c.student.Classes)],
+  ['GET', /^api\/v1\/storage\/container$/, () => ok(containers)],
+  ['GET', /^api\/v1\/storage\/school\/sas$/, () => ok(encrypt(containerSas(containers.SchoolContainerName, 'racwdl')))],
+  ['GET', /^api\/v1\/storage\/core\/sas$/, () => ok(encrypt(containerSas(containers.CoreContainerName, 'rl')))],
   ['GET', /^api\/v1\/dict\/version$/, () => ok(data.versions)],
   ['GET', /^api\/v1\/dict\/code_textbook\/([^/]+)\/(chapters|knowledges)$/, (c) => {
     const rows = data[c.match[2]][c.match[1]];
@@ -104,4 +135,7 @@ const server = http.createServer(async (req, res) => {
   }
 });
 
-server.listen(PORT, '127.0.0.1', () => console.log('server stand-in on http://localhost:%d/', PORT));
+Promise.all([containers.CoreContainerName, containers.SchoolContainerName]
+  .map((name) => blobService.getContainerClient(name).createIfNotExists()))
+  .then(() => server.listen(PORT, '127.0.0.1', () => console.log('server stand-in on http://localhost:%d/', PORT)))
+  .catch((e) => { console.error('blob service not reachable:', e.message); process.exit(1); });
