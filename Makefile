@@ -6,8 +6,12 @@ RUN_DIR := $(CURDIR)/.run
 
 .PHONY: build test services stop clean
 
-build:
+build: node_modules/.package-lock.json
 	dotnet build tests/MELLETRA.Tests.csproj
+
+# The web libraries src/Properties/Resources.resx embeds: installed again only when the lock file changes.
+node_modules/.package-lock.json: package.json package-lock.json
+	npm ci
 
 # Starts what the tests need, runs them, always stops what it started and keeps the tests' status.
 test: build

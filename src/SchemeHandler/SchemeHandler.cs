@@ -7,6 +7,7 @@ using MELLETRA.Properties;
 
 namespace MELLETRA.SchemeHandler
 {
+    using Resources = MELLETRA.Properties.Resources;
     /// <summary>
     /// Serves the embedded pages, styles, scripts, images and fonts for the browser's custom
     /// scheme. Each request picks its content from three tables keyed by URL path. One instance

@@ -1,0 +1,1 @@
+// placeholder: no npm package ships ckeditor/plugins/wsc/dialogs/wsc.js

@@ -1,0 +1,1 @@
+// placeholder: json_tree.js is the product's own file, not part of this repository
