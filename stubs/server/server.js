@@ -95,6 +95,7 @@ const routes = [
 
 function send(res, status, body, headers) {
   const text = JSON.stringify(body);
+  console.log('%s %s -> %d', res.req.method, res.req.url, status);
   res.writeHead(status, Object.assign({ 'Content-Type': 'application/json; charset=utf-8',
     'Content-Length': Buffer.byteLength(text) }, headers));
   res.end(text);
@@ -112,7 +113,6 @@ const server = http.createServer(async (req, res) => {
   const url = new URL(req.url, 'http://localhost');
   const route = url.pathname.replace(/^\/+/, '');
   const student = tokens.get(req.headers.authorization);
-  res.on('finish', () => console.log('%s %s -> %d', req.method, req.url, res.statusCode));
   try {
     const found = routes.find(([m, re]) => m === req.method && re.test(route));
     if (!found) return send(res, 404, fail('接口不存在'));
