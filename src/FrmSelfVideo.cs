@@ -5,12 +5,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using BKB.Utility;
-using MelletraDBModel;
 
-using CheckUpdate;
 using MELLETRA;
 using MELLETRA.Utility;
-using MELLETRA.Object;
 using CCWin.SkinControl;
 using System.Net.Sockets;
 using CefSharp;
@@ -20,7 +17,7 @@ namespace MELLETRA
 {
     public partial class FrmSelfVideo : Form
     {
-        private static String Url_Help = "duxue://cefsharp/usercenter_help.html";
+        private static String Url_Help = SchemeHandler.SchemeUrl.Url_usercenter_help;
         private ChromiumWebBrowser web;
         public JSInteractionObj mInteraction;
         List<string> tmpAzureFile = new List<string>();
@@ -250,7 +247,7 @@ namespace MELLETRA
                     return "";
             }
 
-            mediaID = RestClientHelper.Instance.getCxUrl(mediaID);
+            mediaID = RestHelper.Instance.getCxUrl(mediaID);
 
             return mediaID;
         }

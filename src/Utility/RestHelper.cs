@@ -219,6 +219,16 @@ namespace MELLETRA.Utility
             }
         }
 
+        /// <summary>
+        /// 视频的播放地址；服务器拒绝时返回空串
+        /// </summary>
+        public string getCxUrl(string mediaID)
+        {
+            IRestRequest request = new RestRequest(string.Format("api/v1/media/{0}/url", mediaID), Method.GET);
+            var entity = Execute<MELLETRA.Entity.BaseEntity<string>>(request);
+            return entity != null && entity.IsSuccess ? entity.Data : "";
+        }
+
         public bool IsOK(IRestResponse response)
         {
             ArgumentAssert.IsNotNull(response, "response");

@@ -82,6 +82,10 @@ const routes = [
   ['GET', /^api\/v1\/storage\/container$/, () => ok(containers)],
   ['GET', /^api\/v1\/storage\/school\/sas$/, () => ok(encrypt(containerSas(containers.SchoolContainerName, 'racwdl')))],
   ['GET', /^api\/v1\/storage\/core\/sas$/, () => ok(encrypt(containerSas(containers.CoreContainerName, 'rl')))],
+  ['GET', /^api\/v1\/media\/([^/]+)\/url$/, (c) => {
+    const file = data.media[c.match[1]];
+    return file ? ok('http://localhost:' + PORT + '/media/' + file) : fail('视频不存在');
+  }],
   ['GET', /^api\/v1\/dict\/version$/, () => ok(data.versions)],
   ['GET', /^api\/v1\/dict\/code_textbook\/([^/]+)\/(chapters|knowledges)$/, (c) => {
     const rows = data[c.match[2]][c.match[1]];
@@ -114,6 +118,12 @@ const server = http.createServer(async (req, res) => {
   const route = url.pathname.replace(/^\/+/, '');
   const student = tokens.get(req.headers.authorization);
   try {
+    const media = route.match(/^media\/([\w.-]+)$/);
+    if (media && fs.existsSync(path.join(__dirname, 'media', media[1]))) {
+      console.log('%s %s -> 200', req.method, req.url);
+      res.writeHead(200, { 'Content-Type': 'video/mp4' });
+      return fs.createReadStream(path.join(__dirname, 'media', media[1])).pipe(res);
+    }
     const found = routes.find(([m, re]) => m === req.method && re.test(route));
     if (!found) return send(res, 404, fail('接口不存在'));
     if (STUDENT_ROUTE.test(route) && !student) {
