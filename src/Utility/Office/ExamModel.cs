@@ -10,7 +10,6 @@ using RazorEngine.Text;
 using Spire.Doc.Collections;
 using RazorEngine.Templating;
 using Spire.Doc.Formatting;
-using MELLETRA.Utility.DataAccess;
 
 namespace MELLETRA.Utility.Office
 {
