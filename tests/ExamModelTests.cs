@@ -34,7 +34,7 @@ namespace MELLETRA.Tests
             Assert.Equal("Exam", paper.ExamType);
             Assert.Contains("<h1>期末&lt;考试&gt;</h1>", html);
             Assert.Contains("绝密★启用前", html);
-            Assert.Contains("2、请将答案正确填写在答题卡上", html);
+            Assert.Contains("信息 <br />2、请将答案", html);
             int[] at = new[] { "一、选择题", "1. 题1a", "2. 题1c", "二、填空题", "1. 题2b" }.Select(t => html.IndexOf(t)).ToArray();
             Assert.True(at[0] > 0);
             Assert.Equal(at.OrderBy(i => i), at);

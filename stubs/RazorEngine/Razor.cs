@@ -18,14 +18,10 @@ namespace RazorEngine
 {
     public static class Razor
     {
-        /// <summary>
-        /// 编译过的模板，按模板文本和模型类型缓存
-        /// </summary>
+        // 编译过的模板，按模板文本和模型类型缓存
         private static readonly Dictionary<string, Type> _compiled = new Dictionary<string, Type>();
 
-        /// <summary>
-        /// 用模型运行模板，返回生成的文本；模板有错时抛出 InvalidOperationException
-        /// </summary>
+        // 用模型运行模板，返回生成的文本；模板有错时抛出 InvalidOperationException
         public static string Parse<T>(string razorTemplate, T model)
         {
             string key = typeof(T).FullName + "\n" + razorTemplate;
@@ -87,9 +83,7 @@ namespace RazorEngine
 
 namespace RazorEngine.Templating
 {
-    /// <summary>
-    /// 模板基类：生成的类重写 Execute，用 Write/WriteLiteral 写出
-    /// </summary>
+    // 模板基类：生成的类重写 Execute，用 Write/WriteLiteral 写出
     public abstract class TemplateBase<T>
     {
         private readonly StringBuilder _output = new StringBuilder();
@@ -98,9 +92,7 @@ namespace RazorEngine.Templating
 
         public abstract void Execute();
 
-        /// <summary>
-        /// 写出值：RawString 原样，其余 HTML 编码
-        /// </summary>
+        // 写出值：RawString 原样，其余 HTML 编码
         public void Write(object value)
         {
             RawString raw = value as RawString;
@@ -112,9 +104,7 @@ namespace RazorEngine.Templating
             _output.Append(literal);
         }
 
-        /// <summary>
-        /// 不编码的文本
-        /// </summary>
+        // 不编码的文本
         public RawString Raw(string rawString)
         {
             return new RawString(rawString);
@@ -129,9 +119,7 @@ namespace RazorEngine.Templating
 
 namespace RazorEngine.Text
 {
-    /// <summary>
-    /// 写出时不做 HTML 编码的字符串
-    /// </summary>
+    // 写出时不做 HTML 编码的字符串
     public class RawString
     {
         private readonly string _value;

@@ -19,9 +19,7 @@ namespace Spire.Doc
 
     public enum FieldType { FieldPage, FieldSectionPages }
 
-    /// <summary>
-    /// 文档中所有对象的基类，Document 指向所属文档（文档自身指向自己）
-    /// </summary>
+    // 文档中所有对象的基类，Document 指向所属文档（文档自身指向自己）
     public abstract class DocumentObject
     {
         protected DocumentObject(Document document)
@@ -31,9 +29,7 @@ namespace Spire.Doc
 
         public Document Document { get; private set; }
 
-        /// <summary>
-        /// 取得子元素，没有时按架构顺序加入一个新的
-        /// </summary>
+        // 取得子元素，没有时按架构顺序加入一个新的
         internal static T Get<T>(OpenXmlCompositeElement box) where T : OpenXmlElement, new()
         {
             T e = box.GetFirstChild<T>();
@@ -45,9 +41,7 @@ namespace Spire.Doc
             return e;
         }
 
-        /// <summary>
-        /// 用新元素替换同类子元素
-        /// </summary>
+        // 用新元素替换同类子元素
         internal static void Put(OpenXmlCompositeElement box, OpenXmlElement e)
         {
             foreach (OpenXmlElement old in box.ChildElements.Where(c => c.GetType() == e.GetType()).ToList())
@@ -57,9 +51,10 @@ namespace Spire.Doc
             box.AddChild(e, false);
         }
 
-        internal static string Twips(float points)
+        // 磅换算为缇
+        internal static int Twips(float points)
         {
-            return ((int)Math.Round(points * 20)).ToString();
+            return (int)Math.Round(points * 20);
         }
     }
 
@@ -67,7 +62,6 @@ namespace Spire.Doc
     {
         private readonly MemoryStream _stream = new MemoryStream();
         private readonly WordprocessingDocument _package;
-        private uint _drawingId = 1;
 
         public Document() : base(null)
         {
@@ -76,13 +70,13 @@ namespace Spire.Doc
             Init();
         }
 
-        /// <summary>
-        /// 打开已有的 .docx（复制到内存，原文件不变）
-        /// </summary>
+        // 打开已有的 .docx（复制到内存，原文件不变）
         public Document(string fileName) : base(null)
         {
-            byte[] bytes = File.ReadAllBytes(fileName);
-            _stream.Write(bytes, 0, bytes.Length);
+            using (FileStream file = File.OpenRead(fileName))
+            {
+                file.CopyTo(_stream);
+            }
             _package = WordprocessingDocument.Open(_stream, true);
             Init();
             if (Body.GetFirstChild<W.SectionProperties>() == null)
@@ -113,23 +107,17 @@ namespace Spire.Doc
             get { return Main.Document.Body; }
         }
 
-        internal uint NextDrawingId()
-        {
-            return _drawingId++;
-        }
+        // 已放入的图片数，用作图片 ID
+        internal uint Pictures;
 
         public StyleCollection Styles { get; private set; }
 
         public ViewSetup ViewSetup { get; private set; }
 
-        /// <summary>
-        /// 保存时写入每一节的页眉；再次设置则替换
-        /// </summary>
+        // 保存时写入每一节的页眉；再次设置则替换
         public TextWatermark Watermark { get; set; }
 
-        /// <summary>
-        /// 每个节以它的 sectPr 为界：段落里的 sectPr 结束前面的节，body 末尾的 sectPr 是最后一节
-        /// </summary>
+        // 每个节以它的 sectPr 为界：段落里的 sectPr 结束前面的节，body 末尾的 sectPr 是最后一节
         public SectionCollection Sections
         {
             get
@@ -145,15 +133,13 @@ namespace Spire.Doc
             get { return Sections.LastOrDefault(); }
         }
 
-        /// <summary>
-        /// 正文里最后一个段落（也可能在表格单元格中）；最后一节还没有段落时为 null
-        /// </summary>
+        // 正文里最后一个段落（也可能在表格单元格中）；最后一节还没有段落时为 null
         public Paragraph LastParagraph
         {
             get
             {
                 W.Paragraph p = Body.Descendants<W.Paragraph>().LastOrDefault();
-                if (p == null || (p.ParagraphProperties != null && p.ParagraphProperties.SectionProperties != null))
+                if (p == null || p.ParagraphProperties?.SectionProperties != null)
                 {
                     return null;
                 }
@@ -161,9 +147,7 @@ namespace Spire.Doc
             }
         }
 
-        /// <summary>
-        /// 新节：上一节的 sectPr 移进一个结束它的段落，新的 sectPr 放在 body 末尾
-        /// </summary>
+        // 新节：上一节的 sectPr 移进一个结束它的段落，新的 sectPr 放在 body 末尾
         public Section AddSection()
         {
             W.SectionProperties last = Body.GetFirstChild<W.SectionProperties>();
@@ -178,9 +162,7 @@ namespace Spire.Doc
             return new Section(this, sp);
         }
 
-        /// <summary>
-        /// 总是写 .docx（没有调用者写旧的二进制 .doc）
-        /// </summary>
+        // 总是写 .docx（没有调用者写旧的二进制 .doc）
         public void SaveToFile(string fileName, FileFormat fileFormat)
         {
             if (Watermark != null)
@@ -249,9 +231,7 @@ namespace Spire.Doc
 
         public HeadersFooters HeadersFooters { get; private set; }
 
-        /// <summary>
-        /// 本节正文中的段落（不含表格里的）
-        /// </summary>
+        // 本节正文中的段落（不含表格里的）
         public ParagraphCollection Paragraphs
         {
             get
@@ -259,20 +239,15 @@ namespace Spire.Doc
                 List<Paragraph> list = new List<Paragraph>();
                 foreach (OpenXmlElement e in Document.Body.ChildElements)
                 {
-                    if (e == _sp)
-                    {
-                        return new ParagraphCollection(list);
-                    }
                     W.Paragraph p = e as W.Paragraph;
-                    if (p == null)
+                    W.SectionProperties end = e as W.SectionProperties ?? p?.ParagraphProperties?.SectionProperties;
+                    if (p != null)
                     {
-                        continue;
+                        list.Add(new Paragraph(Document, Document.Main, p));
                     }
-                    list.Add(new Paragraph(Document, Document.Main, p));
-                    W.SectionProperties end = p.ParagraphProperties == null ? null : p.ParagraphProperties.SectionProperties;
                     if (end == _sp)
                     {
-                        return new ParagraphCollection(list);
+                        break;
                     }
                     if (end != null)
                     {
@@ -283,9 +258,7 @@ namespace Spire.Doc
             }
         }
 
-        /// <summary>
-        /// 新内容放在本节结尾之前
-        /// </summary>
+        // 新内容放在本节结尾之前
         private T Insert<T>(T e) where T : OpenXmlElement
         {
             OpenXmlElement end = _sp.Parent is W.Body ? (OpenXmlElement)_sp : _sp.Parent.Parent;
@@ -302,9 +275,7 @@ namespace Spire.Doc
             return new Table(Document, Insert(new W.Table(new W.TableProperties(), new W.TableGrid())), showBorder);
         }
 
-        /// <summary>
-        /// 本节的默认页眉或页脚，没有时新建
-        /// </summary>
+        // 本节的默认页眉或页脚，没有时新建
         internal HeaderFooter GetHeaderFooter(bool header)
         {
             MainDocumentPart main = Document.Main;
@@ -338,9 +309,7 @@ namespace Spire.Doc
             return new HeaderFooter(Document, part, (OpenXmlCompositeElement)part.RootElement);
         }
 
-        /// <summary>
-        /// 水印：页眉第一段里的一个 VML 艺术字形状，衬于文字下方、页面居中
-        /// </summary>
+        // 水印：页眉第一段里的一个 VML 艺术字形状，衬于文字下方、页面居中
         internal void WriteWatermark(TextWatermark watermark)
         {
             OpenXmlCompositeElement root = GetHeaderFooter(true).Root;
@@ -391,16 +360,14 @@ namespace Spire.Doc
             Margins = new Margins(sp);
         }
 
-        /// <summary>
-        /// 页面大小，单位磅
-        /// </summary>
+        // 页面大小，单位磅
         public System.Drawing.SizeF PageSize
         {
             set
             {
                 W.PageSize size = DocumentObject.Get<W.PageSize>(_sp);
-                size.Width = uint.Parse(DocumentObject.Twips(value.Width));
-                size.Height = uint.Parse(DocumentObject.Twips(value.Height));
+                size.Width = (uint)DocumentObject.Twips(value.Width);
+                size.Height = (uint)DocumentObject.Twips(value.Height);
             }
         }
 
@@ -494,15 +461,13 @@ namespace Spire.Doc
             set { _columnWidth = value; }
         }
 
-        /// <summary>
-        /// 重建为 rowsNum 行、columnsNum 列的空表，行高列宽取默认值
-        /// </summary>
+        // 重建为 rowsNum 行、columnsNum 列的空表，行高列宽取默认值
         public void ResetCells(int rowsNum, int columnsNum)
         {
             _table.RemoveAllChildren<W.TableRow>();
             W.TableGrid grid = _table.GetFirstChild<W.TableGrid>();
             grid.RemoveAllChildren();
-            string width = Twips(_columnWidth);
+            string width = Twips(_columnWidth).ToString();
             for (int c = 0; c < columnsNum; c++)
             {
                 grid.AppendChild(new W.GridColumn { Width = width });
@@ -512,7 +477,7 @@ namespace Spire.Doc
                 W.TableRow row = _table.AppendChild(new W.TableRow(new W.TableRowProperties()));
                 if (_rowHeight > 0)
                 {
-                    row.TableRowProperties.AppendChild(new W.TableRowHeight { Val = uint.Parse(Twips(_rowHeight)) });
+                    row.TableRowProperties.AppendChild(new W.TableRowHeight { Val = (uint)Twips(_rowHeight) });
                 }
                 for (int c = 0; c < columnsNum; c++)
                 {

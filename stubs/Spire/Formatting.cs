@@ -13,9 +13,7 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Spire.Doc.Formatting
 {
-    /// <summary>
-    /// 字符格式：写入 w:rPr（或样式的 rPr）
-    /// </summary>
+    // 字符格式：写入 w:rPr（或样式的 rPr）
     public class CharacterFormat
     {
         private readonly OpenXmlCompositeElement _rPr;
@@ -46,9 +44,7 @@ namespace Spire.Doc.Formatting
         }
     }
 
-    /// <summary>
-    /// 段落格式：写入 w:pPr（或样式的 pPr）；行距按 12 磅为单倍
-    /// </summary>
+    // 段落格式：写入 w:pPr（或样式的 pPr）；行距按 12 磅为单倍
     public class ParagraphFormat
     {
         private readonly OpenXmlCompositeElement _pPr;
@@ -63,19 +59,19 @@ namespace Spire.Doc.Formatting
             set
             {
                 W.SpacingBetweenLines spacing = DocumentObject.Get<W.SpacingBetweenLines>(_pPr);
-                spacing.Line = DocumentObject.Twips(value);
+                spacing.Line = DocumentObject.Twips(value).ToString();
                 spacing.LineRule = W.LineSpacingRuleValues.Auto;
             }
         }
 
         public float BeforeSpacing
         {
-            set { DocumentObject.Get<W.SpacingBetweenLines>(_pPr).Before = DocumentObject.Twips(value); }
+            set { DocumentObject.Get<W.SpacingBetweenLines>(_pPr).Before = DocumentObject.Twips(value).ToString(); }
         }
 
         public float AfterSpacing
         {
-            set { DocumentObject.Get<W.SpacingBetweenLines>(_pPr).After = DocumentObject.Twips(value); }
+            set { DocumentObject.Get<W.SpacingBetweenLines>(_pPr).After = DocumentObject.Twips(value).ToString(); }
         }
 
         public HorizontalAlignment HorizontalAlignment
@@ -94,9 +90,7 @@ namespace Spire.Doc.Formatting
         }
     }
 
-    /// <summary>
-    /// 表格（w:tblPr）或行（w:trPr）的格式；行上没有的设置不写
-    /// </summary>
+    // 表格（w:tblPr）或行（w:trPr）的格式；行上没有的设置不写
     public class RowFormat
     {
         private readonly OpenXmlCompositeElement _props;
@@ -126,9 +120,7 @@ namespace Spire.Doc.Formatting
         }
     }
 
-    /// <summary>
-    /// 一组边框（段落或表格）；BorderType、LineWidth 作用于所有边
-    /// </summary>
+    // 一组边框（段落或表格）；BorderType、LineWidth 作用于所有边
     public class Borders
     {
         private readonly OpenXmlCompositeElement _box;
@@ -203,26 +195,20 @@ namespace Spire.Doc.Formatting
             }
         }
 
-        /// <summary>
-        /// 线宽（磅），存为八分之一磅
-        /// </summary>
+        // 线宽（磅），存为八分之一磅
         internal float LineWidth
         {
             set { _side.Size = (uint)Math.Round(value * 8); }
         }
 
-        /// <summary>
-        /// 与文字的距离（磅）
-        /// </summary>
+        // 与文字的距离（磅）
         public float Space
         {
             set { _side.Space = (uint)Math.Round(value); }
         }
     }
 
-    /// <summary>
-    /// 页边距（磅），写入节的 w:pgMar
-    /// </summary>
+    // 页边距（磅），写入节的 w:pgMar
     public class Margins
     {
         private readonly W.SectionProperties _sp;
@@ -239,22 +225,22 @@ namespace Spire.Doc.Formatting
 
         public float Top
         {
-            set { Margin.Top = int.Parse(DocumentObject.Twips(value)); }
+            set { Margin.Top = DocumentObject.Twips(value); }
         }
 
         public float Bottom
         {
-            set { Margin.Bottom = int.Parse(DocumentObject.Twips(value)); }
+            set { Margin.Bottom = DocumentObject.Twips(value); }
         }
 
         public float Left
         {
-            set { Margin.Left = uint.Parse(DocumentObject.Twips(value)); }
+            set { Margin.Left = (uint)DocumentObject.Twips(value); }
         }
 
         public float Right
         {
-            set { Margin.Right = uint.Parse(DocumentObject.Twips(value)); }
+            set { Margin.Right = (uint)DocumentObject.Twips(value); }
         }
     }
 }
@@ -289,9 +275,7 @@ namespace Spire.Doc.Collections
         }
     }
 
-    /// <summary>
-    /// 文档的样式表（styles.xml）
-    /// </summary>
+    // 文档的样式表（styles.xml）
     public class StyleCollection
     {
         private readonly W.Styles _styles;
@@ -301,9 +285,7 @@ namespace Spire.Doc.Collections
             _styles = styles;
         }
 
-        /// <summary>
-        /// 同 ID 的旧样式被替换
-        /// </summary>
+        // 同 ID 的旧样式被替换
         public void Add(ParagraphStyle style)
         {
             foreach (W.Style old in _styles.Elements<W.Style>().Where(s => s.StyleId == style.Element.StyleId).ToList())
@@ -319,9 +301,7 @@ namespace Spire.License
 {
     public static class LicenseProvider
     {
-        /// <summary>
-        /// 不授予任何东西，也不产生密钥：文件不被读取
-        /// </summary>
+        // 不授予任何东西，也不产生密钥：文件不被读取
         public static void SetLicenseFile(FileInfo licenseFile)
         {
         }
