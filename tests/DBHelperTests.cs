@@ -15,9 +15,15 @@ namespace MELLETRA.Tests
     /// so every test runs in Dir; rows go in through DBHelper.Db() as UpdateDirection puts them.
     /// </summary>
     [Collection("global")]
-    public class DBHelperTests
+    public class DBHelperTests : IDisposable
     {
         internal static readonly string Dir = Path.Combine(Path.GetTempPath(), "melletra-dbtests");
+        private readonly string _oldDirectory = Environment.CurrentDirectory;
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = _oldDirectory;
+        }
 
         public DBHelperTests()
         {

@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using MELLETRA.Utility;
 using Newtonsoft.Json.Linq;
+using Xunit;
+
+// The tests share the program's statics, working folder and services: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MELLETRA.Tests
 {

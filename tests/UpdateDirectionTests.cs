@@ -12,8 +12,15 @@ namespace MELLETRA.Tests
     /// J8: the dictionary sync from the server stand-in into DBHelper's database (in DBHelperTests.Dir).
     /// </summary>
     [Collection("global")]
-    public class UpdateDirectionTests
+    public class UpdateDirectionTests : IDisposable
     {
+        private readonly string _oldDirectory = Environment.CurrentDirectory;
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = _oldDirectory;
+        }
+
         private static readonly string[] Tables = { "code_area", "code_knowledge", "code_learning_stage", "code_learning_stage_subject",
             "code_notify_category", "code_publisher", "code_question_ability", "code_question_difficalt", "code_question_type",
             "code_school_level", "code_subject", "code_tag", "code_teacher_level", "code_textbook" };

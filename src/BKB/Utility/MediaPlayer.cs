@@ -138,13 +138,19 @@ namespace BKB.Utility
         }
 
         /// <summary>
-        /// 暂停与继续切换
+        /// 暂停与继续切换；播放或暂停中时等切换生效（最多 1 秒）再返回
         /// </summary>
         public static void MediaPlayer_Pause(IntPtr player)
         {
-            if (player != IntPtr.Zero)
+            if (player == IntPtr.Zero)
             {
-                libvlc_media_player_pause(player);
+                return;
+            }
+            int state = libvlc_media_player_get_state(player);
+            libvlc_media_player_pause(player);
+            for (int waited = 0; (state == 3 || state == 4) && libvlc_media_player_get_state(player) == state && waited < 1000; waited += 10)
+            {
+                Thread.Sleep(10);
             }
         }
 
