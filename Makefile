@@ -4,7 +4,7 @@ SHELL := /bin/bash
 
 RUN_DIR := $(CURDIR)/.run
 
-.PHONY: build test services stop clean
+.PHONY: build test run services stop clean
 
 build: node_modules/.package-lock.json
 	dotnet build tests/MELLETRA.Tests.csproj
@@ -17,6 +17,16 @@ node_modules/.package-lock.json: package.json package-lock.json
 test: build
 	$(MAKE) --no-print-directory services || { $(MAKE) --no-print-directory stop; exit 1; }; \
 	dotnet test --no-build tests/MELLETRA.Tests.csproj; status=$$?; \
+	$(MAKE) --no-print-directory stop; exit $$status
+
+# The program from its output folder, the services running (needs a display: `xvfb-run -a make run`).
+# After it ends, waits while a mono process still runs in that folder (the updater applying a.zip
+# and starting the program again), then stops the services.
+OUT_DIR := $(CURDIR)/src/bin/Debug
+run: build
+	$(MAKE) --no-print-directory services || { $(MAKE) --no-print-directory stop; exit 1; }; \
+	(cd $(OUT_DIR) && mono MELLETRA.exe); status=$$?; \
+	while (for p in /proc/[0-9]*; do [ "$$(readlink $$p/cwd 2>/dev/null)" = "$(OUT_DIR)" ] && grep -qa mono $$p/cmdline && exit 0; done; exit 1); do sleep 1; done; \
 	$(MAKE) --no-print-directory stop; exit $$status
 
 # Waits until something listens on the given local port.
@@ -40,4 +50,4 @@ stop:
 	-@for f in $(RUN_DIR)/*.pid; do [ -f "$$f" ] && kill `cat $$f` 2>/dev/null; rm -f "$$f"; done; true
 
 clean:
-	rm -rf src/bin src/obj stubs/bin stubs/obj tests/bin tests/obj $(RUN_DIR)
+	rm -rf src/bin src/obj stubs/bin stubs/obj stubs/Updater/bin stubs/Updater/obj tests/bin tests/obj $(RUN_DIR)

@@ -100,6 +100,79 @@ function send(res, status, body, headers) {
   res.end(text);
 }
 
+// ---- Update: the manifest the config file's Upgrade names (GET /update/update.xml) and the files it
+// lists. a.zip holds the program's MELLETRA.cfg with the newer UPDATE_VERSION, made at start; the
+// updater is the stand-in's build output, read on each request. `?UpVersion=` overrides the default
+// UpVersion (the built updater's own file version) so a test can make the served updater newer.
+const UPDATE_VERSION = '1.0.1.0';
+const UP_VERSION = '1.0.0.0';
+const UPDATE_URL = 'http://localhost:' + PORT + '/update/';
+const programCfg = fs.readFileSync(path.join(__dirname, '..', '..', 'src', 'MELLETRA.cfg'), 'utf8');
+const UP_APP = programCfg.match(/<UpApp>([^<]+)<\/UpApp>/)[1];
+const updaterFile = path.join(__dirname, '..', 'Updater', 'bin', 'Debug', UP_APP);
+const md5 = (buf) => crypto.createHash('md5').update(buf).digest('hex');
+
+function crc32(buf) {
+  let c = ~0;
+  for (const b of buf) {
+    c ^= b;
+    for (let k = 0; k < 8; k++) c = (c >>> 1) ^ (0xEDB88320 & -(c & 1));
+  }
+  return ~c >>> 0;
+}
+
+// A zip archive of one stored (uncompressed) file: local header, data, central directory, end record.
+function storedZip(name, body) {
+  const n = Buffer.from(name);
+  const local = Buffer.alloc(30);
+  const central = Buffer.alloc(46);
+  const end = Buffer.alloc(22);
+  local.writeUInt32LE(0x04034b50, 0);
+  central.writeUInt32LE(0x02014b50, 0);
+  central.writeUInt16LE(20, 4);
+  // version needed, flags, method, time, date (1980-01-01), crc, sizes, name length
+  for (const [h, at] of [[local, 4], [central, 6]]) {
+    h.writeUInt16LE(20, at);
+    h.writeUInt16LE(33, at + 8);
+    h.writeUInt32LE(crc32(body), at + 10);
+    h.writeUInt32LE(body.length, at + 14);
+    h.writeUInt32LE(body.length, at + 18);
+    h.writeUInt16LE(n.length, at + 22);
+  }
+  end.writeUInt32LE(0x06054b50, 0);
+  end.writeUInt16LE(1, 8);
+  end.writeUInt16LE(1, 10);
+  end.writeUInt32LE(central.length + n.length, 12);
+  end.writeUInt32LE(local.length + n.length + body.length, 16);
+  return Buffer.concat([local, n, body, central, n, end]);
+}
+
+const updateZip = storedZip('MELLETRA.cfg',
+  Buffer.from(programCfg.replace(/<Version>[^<]*<\/Version>/, '<Version>' + UPDATE_VERSION + '</Version>')));
+
+function sendUpdate(route, query, res) {
+  let body;
+  let type = 'application/octet-stream';
+  if (route === 'update/update.xml') {
+    const updater = fs.readFileSync(updaterFile);
+    body = Buffer.from('<?xml version="1.0" encoding="utf-8"?>\n<Apps>\n  <App Id="melletra-net4">\n' +
+      '    <Url>' + UPDATE_URL + 'a.zip</Url>\n    <Version>' + UPDATE_VERSION + '</Version>\n' +
+      '    <MD5>' + md5(updateZip) + '</MD5>\n    <UpUrl>' + UPDATE_URL + UP_APP + '</UpUrl>\n' +
+      '    <UpMD5>' + md5(updater) + '</UpMD5>\n    <UpVersion>' + (query.get('UpVersion') || UP_VERSION) + '</UpVersion>\n' +
+      '  </App>\n</Apps>\n');
+    type = 'text/xml; charset=utf-8';
+  } else if (route === 'update/a.zip') {
+    body = updateZip;
+  } else if (route === 'update/' + UP_APP) {
+    body = fs.readFileSync(updaterFile);
+  } else {
+    return send(res, 404, fail('文件不存在'));
+  }
+  res.writeHead(200, { 'Content-Type': type, 'Content-Length': body.length });
+  res.end(body);
+}
+// ---- end of update
+
 function readForm(req) {
   return new Promise((resolve) => {
     const chunks = [];
@@ -114,6 +187,7 @@ const server = http.createServer(async (req, res) => {
   const student = tokens.get(req.headers.authorization);
   res.on('finish', () => console.log('%s %s -> %d', req.method, req.url, res.statusCode));
   try {
+    if (req.method === 'GET' && route.startsWith('update/')) return sendUpdate(route, url.searchParams, res);
     const found = routes.find(([m, re]) => m === req.method && re.test(route));
     if (!found) return send(res, 404, fail('接口不存在'));
     if (STUDENT_ROUTE.test(route) && !student) {
