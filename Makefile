@@ -20,13 +20,14 @@ test: build
 	$(MAKE) --no-print-directory stop; exit $$status
 
 # The program from its output folder, the services running (needs a display: `xvfb-run -a make run`).
-# After it ends, waits while a mono process still runs in that folder (the updater applying a.zip
-# and starting the program again), then stops the services.
+# After it ends, waits until no mono process has run in that folder for 3 s (the updater applying
+# a.zip and starting the program again), then stops the services.
 OUT_DIR := $(CURDIR)/src/bin/Debug
+mono_in_out_dir = (for p in /proc/[0-9]*; do [ "$$(readlink $$p/cwd 2>/dev/null)" = "$(OUT_DIR)" ] && grep -qa mono $$p/cmdline && exit 0; done; exit 1)
 run: build
 	$(MAKE) --no-print-directory services || { $(MAKE) --no-print-directory stop; exit 1; }; \
 	(cd $(OUT_DIR) && mono MELLETRA.exe); status=$$?; \
-	while (for p in /proc/[0-9]*; do [ "$$(readlink $$p/cwd 2>/dev/null)" = "$(OUT_DIR)" ] && grep -qa mono $$p/cmdline && exit 0; done; exit 1); do sleep 1; done; \
+	idle=0; while [ $$idle -lt 3 ]; do sleep 1; if $(mono_in_out_dir); then idle=0; else idle=$$((idle + 1)); fi; done; \
 	$(MAKE) --no-print-directory stop; exit $$status
 
 # Waits until something listens on the given local port.

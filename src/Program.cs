@@ -229,7 +229,7 @@ namespace MELLETRA
                         string str15 = "https";
                         try
                         {
-                            RestRequest req = new RestRequest("api/v1/test/testapi", 0);
+                            RestRequest req = new RestRequest("api/v1/test/testapi", Method.GET);
                             if (!RestHelper.Instance.Execute<BaseEntity<string>>(req, 0).IsSuccess)
                             {
                                 str15 = "http";

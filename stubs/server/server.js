@@ -173,6 +173,7 @@ function sendUpdate(route, query, res) {
   } else {
     return send(res, 404, fail('文件不存在'));
   }
+  console.log('GET /%s -> 200', route);
   res.writeHead(200, { 'Content-Type': type, 'Content-Length': body.length });
   res.end(body);
 }
