@@ -47,6 +47,8 @@ namespace MELLETRA.Tests
             Assert.Contains("【解析】析2b", view);
             Assert.DoesNotContain("绝密", view);
             Assert.DoesNotContain("一、选择题", view);
+            // rendering leaves the program's own settings readable
+            Assert.NotNull(MELLETRA.Utility.ConfigHelper.GetAppConfig("S_KEY"));
         }
 
         [Fact]
