@@ -38,7 +38,10 @@ namespace MELLETRA.Tests
 
         public void Dispose()
         {
-            Shell("kill " + string.Join(" ", Running().Select(p => p.Split(' ')[0])));
+            foreach (string running in Running())
+            {
+                Shell("kill " + running.Split(' ')[0]);
+            }
         }
 
         private static string Shell(string command)

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Net;
+using System.Security;
 using System.Web.Razor;
 using Microsoft.CSharp;
 using RazorEngine.Templating;
@@ -92,11 +92,11 @@ namespace RazorEngine.Templating
 
         public abstract void Execute();
 
-        // 写出值：RawString 原样，其余 HTML 编码（WebUtility：Mono 下 System.Web 的编码会把程序的配置换成 web.config）
+        // 写出值：RawString 原样，其余 HTML 编码（不用 System.Web 的编码：Mono 下它会把程序的配置换成 web.config）
         public void Write(object value)
         {
             RawString raw = value as RawString;
-            _output.Append(raw != null ? raw.ToString() : WebUtility.HtmlEncode(Convert.ToString(value)));
+            _output.Append(raw != null ? raw.ToString() : SecurityElement.Escape(Convert.ToString(value)));
         }
 
         public void WriteLiteral(string literal)
