@@ -47,8 +47,10 @@ services: stubs/server/node_modules
 	node stubs/server/server.js > $(RUN_DIR)/server.log 2>&1 & echo $$! > $(RUN_DIR)/server.pid
 	@$(call wait_port,5050)
 
+# Stops what services started: TERM, then KILL for one that has not ended within 5 s.
 stop:
-	-@for f in $(RUN_DIR)/*.pid; do [ -f "$$f" ] && kill `cat $$f` 2>/dev/null; rm -f "$$f"; done; true
+	-@for f in $(RUN_DIR)/*.pid; do [ -f "$$f" ] || continue; p=`cat $$f`; kill $$p 2>/dev/null; \
+		for i in $$(seq 10); do kill -0 $$p 2>/dev/null || break; sleep 0.5; done; kill -9 $$p 2>/dev/null; rm -f "$$f"; done; true
 
 clean:
 	rm -rf src/bin src/obj stubs/bin stubs/obj stubs/Updater/bin stubs/Updater/obj tests/bin tests/obj $(RUN_DIR)
