@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using BKB.Utility;
@@ -35,43 +33,13 @@ namespace MELLETRA.Tests
             return MediaPlayer.GetPlayerStats(player);
         }
 
-        // Serves the test video over http, as the server stand-in does.
-        private static HttpListener Serve(out string url)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            byte[] body = File.ReadAllBytes(Video);
-            ThreadPool.QueueUserWorkItem(_ =>
-            {
-                while (listener.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerResponse response = listener.GetContext().Response;
-                        response.OutputStream.Write(body, 0, body.Length);
-                        response.Close();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            });
-            url += "media/topic.mp4";
-            return listener;
-        }
-
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
         public void PlaysFileOrUrlWithItsLengthKnownAtOnceThenEndsAndReplays(bool overHttp)
         {
-            string url = Video;
-            HttpListener listener = overHttp ? Serve(out url) : null;
+            // over http: the server stand-in `make test` starts serves the same file
+            string url = overHttp ? "http://localhost:5050/media/topic.mp4" : Video;
             using (var form = new Form())
             {
                 IntPtr instance;
@@ -90,7 +58,6 @@ namespace MELLETRA.Tests
                 MediaPlayer.MediaPlayer_Stop(player);
                 Assert.Equal(5, MediaPlayer.GetPlayerStats(player));
             }
-            listener?.Close();
         }
 
         [Fact]

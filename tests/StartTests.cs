@@ -64,15 +64,6 @@ namespace MELLETRA.Tests
             Process.Start(new ProcessStartInfo("mono", "MELLETRA.exe") { WorkingDirectory = _dir, UseShellExecute = false });
         }
 
-        private static bool Until(Func<bool> done, int seconds = 30)
-        {
-            for (int i = 0; i < seconds * 10 && !done(); i++)
-            {
-                Thread.Sleep(100);
-            }
-            return done();
-        }
-
         private string Log()
         {
             string logs = Path.Combine(_dir, "logs");
@@ -95,7 +86,8 @@ namespace MELLETRA.Tests
             Start();
 
             string zip = Path.Combine(_dir, "a.zip");
-            Assert.True(Until(() => File.Exists(zip) && MD5Helper.GetMD5HashFromFile(zip) == XmlHelper.ReadServerXML(GlobalConfig.Upgrade).MD5));
+            string md5 = XmlHelper.ReadServerXML(GlobalConfig.Upgrade).MD5;
+            Assert.True(TestServer.Until(() => File.Exists(zip) && MD5Helper.GetMD5HashFromFile(zip) == md5, 30));
             string shortcut = File.ReadAllText(Path.Combine(_dir, MELLETRA.Resources.Messages.BKB_Startup));
             Assert.Contains("TargetPath=" + Path.Combine(_dir, "MELLETRA.exe"), shortcut);
             Assert.DoesNotContain("ERROR", Log());
@@ -112,9 +104,9 @@ namespace MELLETRA.Tests
 
             Start();
 
-            Assert.True(Until(() => !File.Exists(Path.Combine(_dir, "a.zip"))));
-            Assert.True(Until(() => File.ReadAllText(Path.Combine(_dir, "MELLETRA.cfg")).Contains("<Version>" + app.Version + "</Version>")));
-            Assert.True(Until(() => Running().Any(p => p.Contains("MELLETRA.exe"))));
+            Assert.True(TestServer.Until(() => !File.Exists(Path.Combine(_dir, "a.zip")), 30));
+            Assert.True(TestServer.Until(() => File.ReadAllText(Path.Combine(_dir, "MELLETRA.cfg")).Contains("<Version>" + app.Version + "</Version>"), 30));
+            Assert.True(TestServer.Until(() => Running().Any(p => p.Contains("MELLETRA.exe")), 30));
             Thread.Sleep(5000);
             Assert.Contains(Running(), p => p.Contains("MELLETRA.exe"));
             Assert.False(File.Exists(Path.Combine(_dir, "a.zip")));

@@ -35,11 +35,6 @@ namespace MELLETRA.Tests
             return path;
         }
 
-        private static int ServerCalls(string route)
-        {
-            return TestServer.Log().Split('\n').Count(l => l.StartsWith("GET /" + route + " "));
-        }
-
         [Fact]
         public void SasTokensArriveDecryptedAndTheContainerIsFetchedOnce()
         {
@@ -47,14 +42,14 @@ namespace MELLETRA.Tests
             Assert.Contains("sp=rl", StorageHelper.GetCoreStorageSAS());
 
             StorageHelper.ClearSchoolStorageSAS();
-            int before = ServerCalls("api/v1/storage/container");
+            int before = TestServer.Requests("GET /api/v1/storage/container ");
             Assert.Equal("school", StorageHelper.storageContainer.SchoolContainerName);
             Assert.Equal("core", StorageHelper.storageContainer.CoreContainerName);
-            Assert.Equal(before + 1, ServerCalls("api/v1/storage/container"));
+            Assert.Equal(before + 1, TestServer.Requests("GET /api/v1/storage/container "));
 
             StorageHelper.ClearSchoolStorageSAS();
             Assert.Equal("devstoreaccount1", StorageHelper.storageContainer.SchoolStorageAccount);
-            Assert.Equal(before + 2, ServerCalls("api/v1/storage/container"));
+            Assert.Equal(before + 2, TestServer.Requests("GET /api/v1/storage/container "));
         }
 
         [Fact]

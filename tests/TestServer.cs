@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using MELLETRA.Utility;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -41,6 +44,24 @@ namespace MELLETRA.Tests
             {
                 return reader.ReadToEnd();
             }
+        }
+
+        /// <summary>How many requests the server stand-in has logged whose line starts so.</summary>
+        public static int Requests(string start)
+        {
+            return Log().Split('\n').Count(l => l.StartsWith(start));
+        }
+
+        /// <summary>Waits, handling window messages, until done or the time is up; answers done.</summary>
+        public static bool Until(Func<bool> done, int seconds)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return done();
         }
     }
 }

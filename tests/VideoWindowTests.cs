@@ -44,22 +44,6 @@ namespace MELLETRA.Tests
             return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
         }
 
-        private static bool Until(Func<bool> done, int seconds = 20)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(seconds);
-            while (!done() && DateTime.Now < deadline)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return done();
-        }
-
-        private static int MediaCalls()
-        {
-            return TestServer.Log().Split('\n').Count(l => l.StartsWith("GET /api/v1/media/"));
-        }
-
         [Fact]
         public void TheHelpCenterPlaysItsTopicsPausesEndsAndReplays()
         {
@@ -68,47 +52,47 @@ namespace MELLETRA.Tests
                 form.Show();
                 Label timer = Field<Label>(form, "lblTimer");
                 SkinButton pause = Field<SkinButton>(form, "btnPause");
-                Assert.True(Until(() => timer.Text.EndsWith(" / 00:00:03") && !timer.Text.StartsWith("00:00:00")));
+                Assert.True(TestServer.Until(() => timer.Text.EndsWith(" / 00:00:03") && !timer.Text.StartsWith("00:00:00"), 20));
                 Assert.Equal("11", form.mInteraction.dxGetVideoID());
                 ChromiumWebBrowser web = Field<ChromiumWebBrowser>(form, "web");
                 Assert.Same(Field<Panel>(form, "pnlMain"), web.Parent);
-                Assert.True(Until(() => web.Text == MELLETRA.Properties.Resources.html_usercenter_help));
+                Assert.True(TestServer.Until(() => web.Text == MELLETRA.Properties.Resources.html_usercenter_help, 20));
                 Assert.Same(form.mInteraction, web.JavascriptObjects["dxweb"]);
                 Assert.Equal(Global.UserToken, form.mInteraction.dxGetNewToken());
                 form.mInteraction.dxSetNewToken("from-page");
                 Assert.Equal("from-page", Global.UserToken);
                 TestServer.Use(true);
 
-                int calls = MediaCalls();
+                int calls = TestServer.Requests("GET /api/v1/media/");
                 form.btnScan.PerformClick();
-                Assert.True(Until(() => MediaCalls() == calls + 1));
+                Assert.True(TestServer.Until(() => TestServer.Requests("GET /api/v1/media/") == calls + 1, 20));
                 Assert.Equal("12", form.mInteraction.dxGetVideoID());
                 form.btnScan.PerformClick();
-                Assert.True(Until(() => timer.Text.StartsWith("00:00:01")));
-                Assert.Equal(calls + 1, MediaCalls());
+                Assert.True(TestServer.Until(() => timer.Text.StartsWith("00:00:01"), 20));
+                Assert.Equal(calls + 1, TestServer.Requests("GET /api/v1/media/"));
 
                 pause.PerformClick();
                 Assert.Same(pause.MouseBack, pause.BackgroundImage);
                 string paused = timer.Text;
-                Until(() => false, 1);
+                TestServer.Until(() => false, 1);
                 Assert.Equal(paused, timer.Text);
                 pause.PerformClick();
                 Assert.Same(pause.NormlBack, pause.BackgroundImage);
 
-                Assert.True(Until(() => timer.Text == "播放完成"));
+                Assert.True(TestServer.Until(() => timer.Text == "播放完成", 20));
                 pause.PerformClick();
-                Assert.True(Until(() => timer.Text.EndsWith(" / 00:00:03")));
+                Assert.True(TestServer.Until(() => timer.Text.EndsWith(" / 00:00:03"), 20));
 
                 // a topic whose URL the server refuses leaves the current video playing
                 TestServer.Use(false);
                 Field<SkinButton>(form, "btnAssignmentError").PerformClick();
-                Assert.True(Until(() => form.mInteraction.dxGetVideoID() == "33"));
-                Until(() => false, 1);
+                Assert.True(TestServer.Until(() => form.mInteraction.dxGetVideoID() == "33", 20));
+                TestServer.Until(() => false, 1);
                 IntPtr player = Field<IntPtr>(form, "vlcPlayer");
                 Assert.Equal(3, MediaPlayer.GetPlayerStats(player));
 
                 form.StopVideo();
-                Assert.True(Until(() => MediaPlayer.GetPlayerStats(player) == 5, 5));
+                Assert.True(TestServer.Until(() => MediaPlayer.GetPlayerStats(player) == 5, 5));
             }
         }
 
