@@ -47,6 +47,8 @@ namespace MELLETRA.Tests
         [Fact]
         public void TheHelpCenterPlaysItsTopicsPausesEndsAndReplays()
         {
+            // the help videos are for anyone: no student is logged in
+            TestServer.Use(false);
             using (var form = new FrmSelfVideo())
             {
                 form.Show();
@@ -58,10 +60,10 @@ namespace MELLETRA.Tests
                 Assert.Same(Field<Panel>(form, "pnlMain"), web.Parent);
                 Assert.True(TestServer.Until(() => web.Text == MELLETRA.Properties.Resources.html_usercenter_help, 20));
                 Assert.Same(form.mInteraction, web.JavascriptObjects["dxweb"]);
-                Assert.Equal(Global.UserToken, form.mInteraction.dxGetNewToken());
                 form.mInteraction.dxSetNewToken("from-page");
                 Assert.Equal("from-page", Global.UserToken);
-                TestServer.Use(true);
+                Assert.Equal("from-page", form.mInteraction.dxGetNewToken());
+                TestServer.Use(false);
 
                 int calls = TestServer.Requests("GET /api/v1/media/");
                 IntPtr first = Field<IntPtr>(form, "vlcPlayer");
@@ -87,13 +89,14 @@ namespace MELLETRA.Tests
                 pause.PerformClick();
                 Assert.True(TestServer.Until(() => timer.Text.EndsWith(" / 00:00:03"), 20));
 
-                // a topic whose URL the server refuses leaves the current video playing
-                TestServer.Use(false);
+                // a topic whose URL cannot be had (the server not reachable) leaves the current video playing
+                Global.ServerHost = "http://localhost:9/";
                 Field<SkinButton>(form, "btnAssignmentError").PerformClick();
                 Assert.True(TestServer.Until(() => form.mInteraction.dxGetVideoID() == "33", 20));
                 TestServer.Until(() => false, 1);
                 IntPtr player = Field<IntPtr>(form, "vlcPlayer");
                 Assert.Equal(3, MediaPlayer.GetPlayerStats(player));
+                TestServer.Use(false);
 
                 form.StopVideo();
                 Assert.True(TestServer.Until(() => MediaPlayer.GetPlayerStats(player) == 5, 5));

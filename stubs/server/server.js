@@ -48,7 +48,7 @@ const ok = (d) => ({ IsSuccess: true, OutputMessage: '', Data: d });
 const fail = (message) => ({ IsSuccess: false, OutputMessage: message, Data: null });
 
 // student routes need a known token; the others answer anyone
-const STUDENT_ROUTE = /^api\/v1\/(studentspace|storage|syslog|media)\//;
+const STUDENT_ROUTE = /^api\/v1\/(studentspace|storage|syslog)\//;
 
 const routes = [
   ['GET', /^api\/v1\/test\/testapi$/, () => ok('ok')],
