@@ -145,12 +145,13 @@ namespace MELLETRA.Tests
         [InlineData(0, "零")]
         [InlineData(10, "十")]
         [InlineData(15, "十五")]
-        [InlineData(105, "一百五")]
+        [InlineData(105, "一百零五")]
         [InlineData(300, "三百")]
         [InlineData(1234, "一千二百三十四")]
         [InlineData(20000, "二万")]
-        [InlineData(123456, "一十二万三千四百五十六")]
-        [InlineData(12345678, "一二百三十四万五千六百七十八")]
+        [InlineData(100000, "十万")]
+        [InlineData(123456, "十二万三千四百五十六")]
+        [InlineData(12345678, "一千二百三十四万五千六百七十八")]
         [InlineData(-5, "零十五")]
         public void ToChineseFollowsTheDigitCount(int number, string expected)
         {

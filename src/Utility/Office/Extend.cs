@@ -57,8 +57,8 @@ namespace MELLETRA.Utility.Office
             //十进制拆分
             if (num.Length > 1)
             {
-                // The unit follows the digit count: 2 gives 十, 3 gives 百, 4 gives 千, 5 gives 万, 6
-                // gives 十 and 7 gives 百.
+                // The unit follows the digit count: 2 gives 十, 3 gives 百, 4 gives 千 and 5 gives 万;
+                // a longer number is read as its 万 (from nine digits its 亿) and the rest below.
                 switch (num.Length)
                 {
                     case 2:
@@ -74,7 +74,6 @@ namespace MELLETRA.Utility.Office
                         }
                         break;
                     case 3:
-                    case 7:
                         DX += "百";
                         break;
                     case 4:
@@ -83,20 +82,19 @@ namespace MELLETRA.Utility.Office
                     case 5:
                         DX += "万";
                         break;
-                    case 6:
-                        DX += "十";
-                        break;
                     default:
-                        DX = DX ?? "";
-                        break;
+                        // 100000 gives "十万", and a rest below 一千 (一千万) starts with "零".
+                        int unit = num.Length < 9 ? 10000 : 100000000;
+                        int rest = number % unit;
+                        return (number / unit).ToChinese() + (unit == 10000 ? "万" : "亿") + (rest > 0 ? (rest < unit / 10 ? "零" : "") + rest.ToChinese() : "");
                 }
-                // The remaining digits are converted recursively; leading zeros vanish in the
-                // parse, so 105 gives "一百" plus "五".
+                // The remaining digits are converted recursively; a rest shorter than the places
+                // below the leading digit starts with "零", so 105 gives "一百零五".
                 int num1 = int.Parse(num.Substring(1, num.Length - 1));
                 // A zero remainder adds nothing, so 300 gives "三百" and 0 gives "零".
                 if (num1 > 0)
                 {
-                    DX += num1.ToChinese();
+                    DX += (num1.ToString().Length < num.Length - 1 ? "零" : "") + num1.ToChinese();
                 }
             }
 
