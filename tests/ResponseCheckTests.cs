@@ -61,14 +61,14 @@ namespace MELLETRA.Tests
         public void PartialUploadChecksCompareLengthAndRange()
         {
             RestHelper rest = RestHelper.Instance;
-            RestResponse reply = Response(HttpStatusCode.Created, ResponseStatus.Completed, "Content-Length", "1023", "Range", "0-1023/4096");
+            RestResponse reply = Response(HttpStatusCode.Created, ResponseStatus.Completed, "Content-Length", "1024", "Range", "0-1023/4096");
 
-            Assert.True(rest.IsPartialUploadOKBack(reply, 1023));
-            Assert.False(rest.IsPartialUploadOKBack(reply, 1024));
+            Assert.True(rest.IsPartialUploadOKBack(reply, 1024));
+            Assert.False(rest.IsPartialUploadOKBack(reply, 1023));
             Assert.True(rest.IsPartialUploadBack(reply, 0, 1023, 4096));
             Assert.False(rest.IsPartialUploadBack(reply, 0, 1023, 8192));
             Assert.Throws<Exception>(() => rest.IsPartialUploadOKBack(Response(HttpStatusCode.Created), 1));
-            Assert.Throws<Exception>(() => rest.IsPartialUploadBack(Response(HttpStatusCode.Created, ResponseStatus.Completed, "content-length", "10"), 0, 10, 20));
+            Assert.Throws<Exception>(() => rest.IsPartialUploadBack(Response(HttpStatusCode.Created, ResponseStatus.Completed, "content-length", "11"), 0, 10, 20));
         }
     }
 }

@@ -287,7 +287,7 @@ namespace MELLETRA.Utility
 
 
             //bytes StartPosition - EndPosition / TotalSizeStored
-            if (IsPartialUploadOKBack(response, endLocation - startLocation) == false)
+            if (IsPartialUploadOKBack(response, endLocation - startLocation + 1) == false)
             {
                 return false;
             }
