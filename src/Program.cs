@@ -216,7 +216,9 @@ namespace MELLETRA
                         {
                             NLogHelper.Error(exception6.Message, new object[0]);
                         }
+                        bool certificateRejected = false;
                         ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback) Delegate.Combine(ServicePointManager.ServerCertificateValidationCallback, new RemoteCertificateValidationCallback(delegate (object sender, X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) {
+                            certificateRejected |= sslPolicyErrors != System.Net.Security.SslPolicyErrors.None;
                             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
                         }));
                         CefSettings settings = new CefSettings();
@@ -239,7 +241,9 @@ namespace MELLETRA
                         {
                             str15 = "http";
                         }
-                        Global.ServerHost = Global.ServerHost.Replace("https", str15);
+                        // http only for a server that does not speak https: a refused certificate keeps https,
+                        // so the traffic and the token never go out in plain text to whoever presented it
+                        Global.ServerHost = Global.ServerHost.Replace("https", certificateRejected ? "https" : str15);
                         string str16 = "";
                         if (args.Length > 0)
                         {
