@@ -84,12 +84,14 @@ namespace MELLETRA
                     return;
 
                 var p = vlcPlayer;
-                // The current video is stopped before a new instance and player are bound to
-                // pnlVideo, so two streams never draw into the panel.
+                // The current video is stopped and its player and instance released before new
+                // ones are bound to pnlVideo, so two streams never draw into the panel.
                 MediaPlayer.MediaPlayer_Stop(vlcPlayer);
+                MediaPlayer.Release_MediaPlayer(vlcInstance, vlcPlayer);
                 vlcInstance = MediaPlayer.Create_Media_Instance();
                 vlcPlayer = MediaPlayer.Create_MediaPlayer(vlcInstance, this.pnlVideo.Handle);
                 MediaPlayer.NetWork_Media_Play(vlcInstance, vlcPlayer, videoFile);
+                playend = false;
                 btnPause.BackgroundImage = btnPause.NormlBack;
 
                 var duration = MediaPlayer.GetMediaDuration(vlcPlayer);
@@ -99,7 +101,9 @@ namespace MELLETRA
                 tmrEnd.Enabled = true;
             }
             catch (Exception e)
-            { }
+            {
+                NLogHelper.Error(e.Message);
+            }
         }
 
         private void ChangeMenuBar(SkinButton nowSelectBtn)

@@ -66,14 +66,14 @@ namespace MELLETRA.Tests
                 TestServer.Use(false);
 
                 int calls = TestServer.Requests("GET /api/v1/media/");
-                IntPtr first = Field<IntPtr>(form, "vlcPlayer");
                 form.btnScan.PerformClick();
                 Assert.True(TestServer.Until(() => TestServer.Requests("GET /api/v1/media/") == calls + 1, 20));
                 Assert.Equal("12", form.mInteraction.dxGetVideoID());
+                // the new topic's own player starts from the beginning (the last one was a second in)
+                Assert.InRange(MediaPlayer.GetMediaCurrentTime(Field<IntPtr>(form, "vlcPlayer")), 0, 999);
                 form.btnScan.PerformClick();
-                // the new topic's own player a second in (the label may still show the last one's time)
-                Assert.True(TestServer.Until(() => Field<IntPtr>(form, "vlcPlayer") != first
-                    && MediaPlayer.GetMediaCurrentTime(Field<IntPtr>(form, "vlcPlayer")) >= 1000, 20));
+                // and a second in (the label may still show the last one's time)
+                Assert.True(TestServer.Until(() => MediaPlayer.GetMediaCurrentTime(Field<IntPtr>(form, "vlcPlayer")) >= 1000, 20));
                 Assert.True(TestServer.Until(() => timer.Text.StartsWith("00:00:01"), 20));
                 Assert.Equal(calls + 1, TestServer.Requests("GET /api/v1/media/"));
 

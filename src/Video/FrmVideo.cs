@@ -75,6 +75,9 @@ namespace MELLETRA.Video
         {
             if (vlcPlayer != null)
                 BKB.Utility.MediaPlayer.MediaPlayer_Stop(vlcPlayer);
+            // The timers may still tick after the close: they see no player once it is released.
+            BKB.Utility.MediaPlayer.Release_MediaPlayer(vlcInstance, vlcPlayer);
+            vlcInstance = vlcPlayer = IntPtr.Zero;
         }
         /// <summary>
         /// 设置视频网址

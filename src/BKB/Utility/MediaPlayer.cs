@@ -18,7 +18,13 @@ namespace BKB.Utility
         private static extern IntPtr libvlc_new(int argc, string[] argv);
 
         [DllImport(LibVlc)]
+        private static extern void libvlc_release(IntPtr instance);
+
+        [DllImport(LibVlc)]
         private static extern IntPtr libvlc_media_player_new(IntPtr instance);
+
+        [DllImport(LibVlc)]
+        private static extern void libvlc_media_player_release(IntPtr player);
 
         [DllImport(LibVlc)]
         private static extern void libvlc_media_player_set_xwindow(IntPtr player, uint drawable);
@@ -134,6 +140,21 @@ namespace BKB.Utility
             if (player != IntPtr.Zero)
             {
                 libvlc_media_player_stop(player);
+            }
+        }
+
+        /// <summary>
+        /// 释放播放器（会先停止）和实例；句柄为 0 的不动
+        /// </summary>
+        public static void Release_MediaPlayer(IntPtr instance, IntPtr player)
+        {
+            if (player != IntPtr.Zero)
+            {
+                libvlc_media_player_release(player);
+            }
+            if (instance != IntPtr.Zero)
+            {
+                libvlc_release(instance);
             }
         }
 
