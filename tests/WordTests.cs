@@ -106,10 +106,10 @@ namespace MELLETRA.Tests
             }
         }
 
-        // 得分表：0 题只有“题目”“总分”两列，32 题是上限
+        // 得分表：0 题只有“题目”“总分”两列，33 题是上限
         [Theory]
         [InlineData(0, "题目,总分")]
-        [InlineData(32, "三十二,总分")]
+        [InlineData(33, "三十三,总分")]
         public void ScoreTableHasQuestionCountPlusTwoColumns(int count, string lastTwo)
         {
             string path = Temp("score.docx");
@@ -133,7 +133,7 @@ namespace MELLETRA.Tests
             using (WordDocHelper helper = new WordDocHelper(Temp("bad.docx")))
             {
                 Assert.Throws<ArgumentNullException>(() => helper.WriteTotalScoreTableWith(-1));
-                Assert.Throws<ArgumentNullException>(() => helper.WriteTotalScoreTableWith(33));
+                Assert.Throws<ArgumentNullException>(() => helper.WriteTotalScoreTableWith(34));
                 Assert.Throws<ArgumentNullException>(() => helper.WriteQuestionWith(new List<string>()));
                 Assert.Throws<ArgumentNullException>(() => helper.WriteWatermarkWith(""));
                 Assert.Throws<ArgumentNullException>(() => helper.WriteHeaderToWordWith(""));

@@ -479,8 +479,12 @@ namespace MELLETRA.SchemeHandler
                         stream = new MemoryStream();
                         // RawFormat re-encodes the image in the format it was loaded from. A PNG
                         // resource is written out as PNG again, so the bytes match what the key's
-                        // extension suggests for most entries.
-                        bitmap.Save(stream, bitmap.RawFormat);
+                        // extension suggests for most entries. The bitmap is shared by every request
+                        // for its path, and GDI+ saves one image at a time.
+                        lock (bitmap)
+                        {
+                            bitmap.Save(stream, bitmap.RawFormat);
+                        }
                         // Save leaves the position at the end of the written data. Without this
                         // rewind, the first Read would return 0 bytes and the image would arrive
                         // empty.

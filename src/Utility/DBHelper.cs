@@ -257,7 +257,7 @@ namespace MELLETRA.Utility
             IList<string> ssList = new List<string>();
             foreach (var item in subject)
             {
-                string str = item.LearningStageID.ToString() + item.SubjectID.ToString();
+                string str = (item.LearningStageID * 100 + item.SubjectID).ToString();
                 if (ssList.IndexOf(str) < 0) ssList.Add(str);
             }
             foreach (var item in ssList)

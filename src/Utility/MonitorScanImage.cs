@@ -32,8 +32,10 @@ namespace MELLETRA.Utility
             _scanImagePath =  string.Format(Config.Local_ScanImage, Environment.CurrentDirectory);
             string path = GetStringPath(GlobalConfig.ScanImageDirectory);
             string _sourceFileName = GetStringFileName(GlobalConfig.ScanImageDirectory);
-            // A configured path not ending in "jpg" gives "" here, and FileSystemWatcher rejects
-            // an empty Path.
+            // A configured path not ending in "jpg", or naming no folder that exists, starts no watch:
+            // FileSystemWatcher rejects such a Path.
+            if (!Directory.Exists(path))
+                return;
             _fileSystemWatcher.Path = path;
             _fileSystemWatcher.Filter = _sourceFileName;
 

@@ -264,10 +264,13 @@ namespace MELLETRA.Utility.Office
             DocPicture imgDocPicture = null;
             if (imgFileName != null && File.Exists(imgFileName))
             {
-                // The Image loaded from the file is handed straight to the document and never
-                // disposed here. A missing or null path simply leaves the header without a
+                // The document keeps its own copy of the picture, so the Image loaded from the file
+                // is disposed at once. A missing or null path simply leaves the header without a
                 // picture.
-                imgDocPicture = header.AppendPicture(Image.FromFile(imgFileName));
+                using (Image image = Image.FromFile(imgFileName))
+                {
+                    imgDocPicture = header.AppendPicture(image);
+                }
                 imgDocPicture.TextWrappingStyle = TextWrappingStyle.Behind;
                 imgDocPicture.HorizontalOrigin = HorizontalOrigin.Page;
                 imgDocPicture.VerticalOrigin = VerticalOrigin.Page;
@@ -353,9 +356,8 @@ namespace MELLETRA.Utility.Office
             Spire.Doc.Table t = _section.AddTable(true);
 
             t.TableFormat.HorizontalAlignment = RowAlignment.Center;
-            // Bidi lays the columns out right to left, so cell index 0 may not render as the
-            // leftmost column.
-            t.TableFormat.Bidi = true;
+            // Columns run left to right: cell index 0 is the leftmost column.
+            t.TableFormat.Bidi = false;
             t.TableFormat.Borders.BorderType = BorderStyle.Single;
             t.TableFormat.Borders.LineWidth = 2;
             // 20.12495pt is about 0.71cm and 39.96645pt is about 1.41cm (points / 28.3465).
@@ -372,8 +374,8 @@ namespace MELLETRA.Utility.Office
             tr0.RowFormat.HorizontalAlignment = RowAlignment.Center;
             tr1.RowFormat.HorizontalAlignment = RowAlignment.Center;
 
-            // Any count above 33 throws inside NumberToChineseNumber or SetTotalScoreTableCell, so
-            // the practical upper limit is 33 questions.
+            // Any count above 33 throws inside NumberToChineseNumber, so the upper limit is 33
+            // questions.
             for (int i = 1; i < questionNumber + 1; i++)
             {
                 SetTotalScoreTableCell(tr0, i, NumberToChineseNumber(i), HorizontalAlignment.Center);
@@ -393,10 +395,10 @@ namespace MELLETRA.Utility.Office
 
         private void SetTotalScoreTableCell(TableRow tableRow, int cellIndex, string setText, HorizontalAlignment paraHAlign)
         {
-            // The bound of 33 must match NumberToChineseNumber and the column count built from
-            // questionNumber + 2; raising one limit alone still throws. Out-of-range input raises
-            // ArgumentNullException, not ArgumentOutOfRangeException.
-            if (tableRow == null || cellIndex < 0 || cellIndex > 33 || String.IsNullOrEmpty(setText))
+            // The bound of 34 is the 总分 column of 33 questions, the most NumberToChineseNumber
+            // names (questionNumber + 2 columns). Out-of-range input raises ArgumentNullException,
+            // not ArgumentOutOfRangeException.
+            if (tableRow == null || cellIndex < 0 || cellIndex > 34 || String.IsNullOrEmpty(setText))
             {
                 throw new ArgumentNullException();
             }
