@@ -11,7 +11,7 @@ using Xunit;
 namespace MELLETRA.Tests
 {
     /// <summary>
-    /// J7: DBHelper over the local database. DBHelper opens &lt;CurrentDirectory&gt;/data once per process,
+    /// DBHelper over the local database. DBHelper opens &lt;CurrentDirectory&gt;/data once per process,
     /// so every test runs in Dir; rows go in through DBHelper.Db() as UpdateDirection puts them.
     /// </summary>
     [Collection("global")]

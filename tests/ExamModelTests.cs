@@ -21,7 +21,7 @@ namespace MELLETRA.Tests
             return paper;
         }
 
-        // J13：分组、编号，模板按中文大题号渲染；查看模式才有答案和解析
+        // 分组、编号，模板按中文大题号渲染；查看模式才有答案和解析
         [Fact]
         public void ToHTMLRendersGroupsWithChineseNumbersThroughTheTemplate()
         {

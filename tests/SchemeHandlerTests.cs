@@ -16,7 +16,7 @@ using Xunit;
 namespace MELLETRA.Tests
 {
     /// <summary>
-    /// J2: the jalrolin scheme, registered as Program does, serves the web UI through the browser.
+    /// The jalrolin scheme, registered as Program does, serves the web UI through the browser.
     /// </summary>
     [Collection("global")]
     public class SchemeHandlerTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace MELLETRA.Tests
 {
     /// <summary>
-    /// J1: the built program started as a process from a copy of its output folder, the services running.
+    /// The built program started as a process from a copy of its output folder, the services running.
     /// </summary>
     [Collection("global")]
     public class StartTests : IDisposable

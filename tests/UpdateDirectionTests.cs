@@ -9,7 +9,7 @@ using Xunit;
 namespace MELLETRA.Tests
 {
     /// <summary>
-    /// J8: the dictionary sync from the server stand-in into DBHelper's database (in DBHelperTests.Dir).
+    /// The dictionary sync from the server stand-in into DBHelper's database (in DBHelperTests.Dir).
     /// </summary>
     [Collection("global")]
     public class UpdateDirectionTests : IDisposable

@@ -17,7 +17,7 @@ using Xunit;
 namespace MELLETRA.Tests
 {
     /// <summary>
-    /// J3 and J4: the help center and the explanation video shown under the display, against the server stand-in.
+    /// The help center and the explanation video shown under the display, against the server stand-in.
     /// </summary>
     [Collection("global")]
     public class VideoWindowTests : IDisposable

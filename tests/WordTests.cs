@@ -29,7 +29,7 @@ namespace MELLETRA.Tests
             return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + name);
         }
 
-        // J12：正文段落全部居中（文字对齐），表格里的段落不变
+        // 正文段落全部居中（文字对齐），表格里的段落不变
         [Fact]
         public void ChangeWordStyleCentresBodyParagraphsIntoNewFile()
         {
@@ -145,7 +145,7 @@ namespace MELLETRA.Tests
     [Collection("global")]
     public class ExamDocTests
     {
-        // J12：试卷 .docx 依次是卷头、得分表、每道题
+        // 试卷 .docx 依次是卷头、得分表、每道题
         [Fact]
         public void CreateExamDocWritesHeaderScoreTableAndQuestions()
         {
