@@ -2,24 +2,18 @@ namespace MELLETRA
 {
     using System;
     using System.Diagnostics;
-    using System.Drawing;
     using System.IO;
-    using System.Linq;
     using System.Net;
     using System.Net.Security;
     using System.Reflection;
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     using System.Security.Cryptography.X509Certificates;
     using System.Threading;
-    using System.Web;
     using System.Windows.Forms;
     using BKB.Utility;
     using CefSharp;
     using CefSharp.WinForms;
     using IWshRuntimeLibrary;
-    using Microsoft.CSharp.RuntimeBinder;
-    using Newtonsoft.Json;
     using RestSharp;
     using MELLETRA.Entity;
     using MELLETRA.Profiles;
@@ -50,17 +44,17 @@ namespace MELLETRA
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            NLogHelper.Error("CurrentDomain_UnhandledException : {0}", new object[] { e.ExceptionObject.GetType() });
-            NLogHelper.Error("IsTerminating : " + e.IsTerminating.ToString(), new object[0]);
-            NLogHelper.Error(e.ExceptionObject.ToString(), new object[0]);
+            NLogHelper.Error("CurrentDomain_UnhandledException : {0}", e.ExceptionObject.GetType());
+            NLogHelper.Error("IsTerminating : " + e.IsTerminating.ToString());
+            NLogHelper.Error(e.ExceptionObject.ToString());
             while (true)
             {
                 if (glExitApp)
                 {
-                    NLogHelper.Info("ExitApp", new object[0]);
+                    NLogHelper.Info("ExitApp");
                     return;
                 }
-                Thread.Sleep(0x7d0);
+                Thread.Sleep(2000);
             }
         }
 
@@ -68,8 +62,8 @@ namespace MELLETRA
         private static void Main(string[] args)
         {
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
-            Application.ThreadException += new ThreadExceptionEventHandler(Program.Application_ThreadException);
-            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(Program.CurrentDomain_UnhandledException);
+            Application.ThreadException += Application_ThreadException;
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
             glExitApp = true;
             bool createdNew = false;
             ProgramStarted = new EventWaitHandle(false, EventResetMode.AutoReset, Messages.BKB_KBKStartEvent, out createdNew);
@@ -77,8 +71,8 @@ namespace MELLETRA
             {
                 ProgramStarted.Set();
                 IntPtr hwnd = FindWindow(null, "    渡学课课练");
-                ShowWindow(hwnd, 9);
-                SendMessage(hwnd, 0x112, 0xf030, 0);
+                ShowWindow(hwnd, SW_RESTORE);
+                SendMessage(hwnd, WM_SYSCOMMAND, SC_MAXIMIZE, 0);
                 SetForegroundWindow(hwnd);
             }
             else
@@ -99,7 +93,7 @@ namespace MELLETRA
                 }
                 catch (Exception exception)
                 {
-                    NLogHelper.Error(exception.Message, new object[0]);
+                    NLogHelper.Error(exception.Message);
                 }
                 string mouseinstallpath = null;
                 if (IntPtr.Size == 8)
@@ -119,26 +113,26 @@ namespace MELLETRA
                         GlobalConfig.ScanImageDirectory = handle.GetRegistrySubValueBy(Messages.ScannerMouse_ImageName);
                     }
                 }
-                catch (Exception exception2)
+                catch (Exception exception)
                 {
-                    NLogHelper.Error(exception2.Message, new object[0]);
+                    NLogHelper.Error(exception.Message);
                 }
                 try
                 {
-                    if ((Process.GetProcessesByName(Messages.BKB_ScannerMouse).ToList<Process>().Count == 0) && (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path)))
+                    if ((Process.GetProcessesByName(Messages.BKB_ScannerMouse).Length == 0) && (!string.IsNullOrEmpty(path) && System.IO.File.Exists(path)))
                     {
                         Process.Start(path);
                     }
                 }
-                catch (Exception exception3)
+                catch (Exception exception)
                 {
-                    NLogHelper.Error(exception3.Message, new object[0]);
+                    NLogHelper.Error(exception.Message);
                 }
                 string sCfgFullName = System.IO.Path.Combine(Environment.CurrentDirectory, Config.MELLETRA_Config);
                 if (!System.IO.File.Exists(sCfgFullName))
                 {
                     MessageBox.Show(Messages.BKB_LoseFile, Messages.BKB_MSGNotify, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    NLogHelper.Error(string.Format(Messages.BKB_LoseBKBcfg, sCfgFullName), new object[0]);
+                    NLogHelper.Error(string.Format(Messages.BKB_LoseBKBcfg, sCfgFullName));
                 }
                 else
                 {
@@ -146,7 +140,7 @@ namespace MELLETRA
                     if (string.IsNullOrEmpty(GlobalConfig.RestApiHost) || (string.IsNullOrEmpty(GlobalConfig.Version) || string.IsNullOrEmpty(GlobalConfig.UpApp)))
                     {
                         MessageBox.Show(Messages.BKB_LoseFile, Messages.BKB_MSGNotify, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        NLogHelper.Error(string.Format(Messages.BKB_UnloadBKBcfg, sCfgFullName), new object[0]);
+                        NLogHelper.Error(string.Format(Messages.BKB_UnloadBKBcfg, sCfgFullName));
                     }
                     else
                     {
@@ -174,9 +168,9 @@ namespace MELLETRA
                                         {
                                             System.IO.File.Delete(AutoUpdaterConfig.ZipFileName);
                                         }
-                                        catch (Exception exception4)
+                                        catch (Exception exception)
                                         {
-                                            NLogHelper.Error(exception4.Message, new object[0]);
+                                            NLogHelper.Error(exception.Message);
                                         }
                                         UpBKBScheduler.Start();
                                     }
@@ -200,9 +194,9 @@ namespace MELLETRA
                                     {
                                         System.IO.File.Delete(AutoUpdaterConfig.ZipFileName);
                                     }
-                                    catch (Exception exception5)
+                                    catch (Exception exception)
                                     {
-                                        NLogHelper.Error(exception5.Message, new object[0]);
+                                        NLogHelper.Error(exception.Message);
                                     }
                                     UpBKBScheduler.Start();
                                 }
@@ -212,15 +206,15 @@ namespace MELLETRA
                                 }
                             }
                         }
-                        catch (Exception exception6)
+                        catch (Exception exception)
                         {
-                            NLogHelper.Error(exception6.Message, new object[0]);
+                            NLogHelper.Error(exception.Message);
                         }
                         bool certificateRejected = false;
-                        ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback) Delegate.Combine(ServicePointManager.ServerCertificateValidationCallback, new RemoteCertificateValidationCallback(delegate (object sender, X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors) {
-                            certificateRejected |= sslPolicyErrors != System.Net.Security.SslPolicyErrors.None;
-                            return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
-                        }));
+                        ServicePointManager.ServerCertificateValidationCallback += delegate (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) {
+                            certificateRejected |= sslPolicyErrors != SslPolicyErrors.None;
+                            return sslPolicyErrors == SslPolicyErrors.None;
+                        };
                         CefSettings settings = new CefSettings();
                         CefCustomScheme scheme = new CefCustomScheme {
                             SchemeName = "jalrolin",
@@ -228,28 +222,28 @@ namespace MELLETRA
                         };
                         settings.RegisterScheme(scheme);
                         CefSharp.Cef.Initialize(settings);
-                        string str15 = "https";
+                        string protocol = "https";
                         try
                         {
                             RestRequest req = new RestRequest("api/v1/test/testapi", Method.GET);
                             if (!RestHelper.Instance.Execute<BaseEntity<string>>(req, 0).IsSuccess)
                             {
-                                str15 = "http";
+                                protocol = "http";
                             }
                         }
                         catch (Exception)
                         {
-                            str15 = "http";
+                            protocol = "http";
                         }
                         // http only for a server that does not speak https: a refused certificate keeps https,
                         // so the traffic and the token never go out in plain text to whoever presented it
-                        Global.ServerHost = Global.ServerHost.Replace("https", certificateRejected ? "https" : str15);
-                        string str16 = "";
+                        Global.ServerHost = Global.ServerHost.Replace("https", certificateRejected ? "https" : protocol);
+                        string arg = "";
                         if (args.Length > 0)
                         {
-                            str16 = args[0];
+                            arg = args[0];
                         }
-                        Application.Run(new FrmMain(str16));
+                        Application.Run(new FrmMain(arg));
                         Environment.Exit(Environment.ExitCode);
                     }
                 }
@@ -258,9 +252,9 @@ namespace MELLETRA
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            NLogHelper.Error("CurrentDomain_UnhandledException : {0}", new object[] { e.Exception.GetType() });
-            NLogHelper.Error("IsTerminating : " + DateTime.Now.ToString(), new object[0]);
-            NLogHelper.Error(e.Exception.StackTrace, new object[0]);
+            NLogHelper.Error("CurrentDomain_UnhandledException : {0}", e.Exception.GetType());
+            NLogHelper.Error("IsTerminating : " + DateTime.Now.ToString());
+            NLogHelper.Error(e.Exception.StackTrace);
         }
 
         [DllImport("user32.dll", CharSet=CharSet.Auto)]
