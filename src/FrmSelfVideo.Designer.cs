@@ -362,7 +362,7 @@ namespace MELLETRA
             this.Controls.Add(this.pnlTop);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "FrmSelfVideo";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmVideo_FormClosed);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmSelfVideo_FormClosed);
             this.Shown += new System.EventHandler(this.FrmSelfVideo_Shown);
             this.pnlTop.ResumeLayout(false);
             this.pnlTop.PerformLayout();

@@ -6,10 +6,8 @@ using System.Windows.Forms;
 
 using BKB.Utility;
 
-using MELLETRA;
 using MELLETRA.Utility;
 using CCWin.SkinControl;
-using System.Net.Sockets;
 using CefSharp;
 using CefSharp.WinForms;
 
@@ -83,7 +81,6 @@ namespace MELLETRA
                 if (this.videoFile == "")
                     return;
 
-                var p = vlcPlayer;
                 // The current video is stopped and its player and instance released before new
                 // ones are bound to pnlVideo, so two streams never draw into the panel.
                 MediaPlayer.MediaPlayer_Stop(vlcPlayer);
@@ -251,9 +248,7 @@ namespace MELLETRA
                     return "";
             }
 
-            mediaID = RestHelper.Instance.getCxUrl(mediaID);
-
-            return mediaID;
+            return RestHelper.Instance.getCxUrl(mediaID);
         }
 
         private void btnPause_Click(object sender, EventArgs e)
@@ -291,13 +286,11 @@ namespace MELLETRA
 
         public void StopVideo()
         {
-            var p = vlcPlayer;
             MediaPlayer.MediaPlayer_Stop(vlcPlayer);
         }
 
-        private void FrmVideo_FormClosed(object sender, FormClosedEventArgs e)
+        private void FrmSelfVideo_FormClosed(object sender, FormClosedEventArgs e)
         {
-            var p = vlcPlayer;
             MediaPlayer.MediaPlayer_Stop(vlcPlayer);
         }
 

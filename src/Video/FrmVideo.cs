@@ -44,7 +44,7 @@ namespace MELLETRA.Video
         private void btnPause_Click(object sender, EventArgs e)
         {
             // Completion switched both timers off, so replaying the file must switch them back on.
-            if (playend == true)
+            if (playend)
             {
                 playend = false;
                 BKB.Utility.MediaPlayer.NetWork_Media_Play(vlcInstance, this.vlcPlayer, this.videoFile);
@@ -109,7 +109,7 @@ namespace MELLETRA.Video
             string folderPath = System.IO.Path.Combine(System.Environment.CurrentDirectory, "lecturer");
             if (!BKB.Utility.PathOperationHelper.IsExistedBy(folderPath))
             {
-                BKB.Utility.PathOperationHelper.CreatePathWith(folderPath); ;
+                BKB.Utility.PathOperationHelper.CreatePathWith(folderPath);
             }
             this.videoFile = System.IO.Path.Combine(folderPath, System.IO.Path.GetFileName(this.videoFileName));
             // A file with the same name is played as is, without downloading again.
