@@ -489,11 +489,11 @@ namespace MELLETRA.SchemeHandler
                         // rewind, the first Read would return 0 bytes and the image would arrive
                         // empty.
                         stream.Position = 0;
-                        var System = Path.GetExtension(fileName);
+                        var extension = Path.GetExtension(fileName);
                         // The content type follows the key's extension, not the format the bitmap
                         // was saved in. For example, "/images/line1.jpg" is labelled by ".jpg"
                         // whatever RawFormat writes.
-                        mimeType = CefSharp.ResourceHandler.GetMimeType(System);
+                        mimeType = CefSharp.ResourceHandler.GetMimeType(extension);
 
                         // Continue comes after the rewind and the type lookup, so the first read
                         // starts at byte 0 with the right content type.
@@ -518,10 +518,10 @@ namespace MELLETRA.SchemeHandler
                         // starts at position 0, so no rewind is needed here, unlike the bitmap
                         // path.
                         stream = new MemoryStream(resourceByte);
-                        var u = Path.GetExtension(fileName);
+                        var extension = Path.GetExtension(fileName);
                         // The font content type also comes from the key's extension, so ".woff2",
                         // ".ttf", ".eot" and ".svg" each get their own type.
-                        mimeType = CefSharp.ResourceHandler.GetMimeType(u);
+                        mimeType = CefSharp.ResourceHandler.GetMimeType(extension);
 
                         // Continue is called only after stream and mimeType are both set, so the
                         // headers read complete values.

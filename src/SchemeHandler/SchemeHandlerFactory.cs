@@ -1,5 +1,4 @@
 using System;
-using System.Web.Razor;
 
 using CefSharp;
 
