@@ -131,7 +131,7 @@ namespace MELLETRA.Tests
             info.SetValue(paper, value);
 
             PropertyChangedArgs only = Assert.Single(events);
-            Assert.Equal(new[] { eventName, value, old }, new[] { only.PropertyName, only.NewlValue, only.OldValue });
+            Assert.Equal(new[] { eventName, value, old }, new[] { only.PropertyName, only.NewValue, only.OldValue });
             Assert.Equal(value, info.GetValue(paper));
         }
 

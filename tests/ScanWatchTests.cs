@@ -31,7 +31,7 @@ namespace MELLETRA.Tests
             string copied = null;
             using (var raised = new ManualResetEventSlim())
             {
-                ScanImageChangEvenHanler handler = (s, path) => { copied = path; raised.Set(); };
+                ScanImageChangedEventHandler handler = (s, path) => { copied = path; raised.Set(); };
                 MonitorScanImage.OnScanImageChanged += handler;
                 try
                 {

@@ -81,7 +81,7 @@ namespace MELLETRA.Tests
         public void AnUnchangedLocalFileIsNotDownloadedAgain()
         {
             string name = _student + "/resources/paper.txt";
-            Assert.True(SpaceStorageHelper.Instance.UpLoadMyRescourceImageFileBy(name, LocalFile("up.txt", "试卷")));
+            Assert.True(SpaceStorageHelper.Instance.UpLoadMyResourceImageFileBy(name, LocalFile("up.txt", "试卷")));
             string local = Path.Combine(_dir, "cache", "paper.txt");
 
             Assert.True(SpaceStorageHelper.Instance.DownLoadMyResourceByMD5(name, local));
@@ -148,14 +148,14 @@ namespace MELLETRA.Tests
                 Assert.True(scans.UpLoadImageAndTextBy("p" + i + ".png", image, "p" + i + ".txt", "第" + i + "题"));
             }
 
-            var page1 = scans.GetMyScanImgesPageBy(1);
+            var page1 = scans.GetMyScanImagesPageBy(1);
             Assert.Equal(5, page1.Count);
             Assert.Equal(_student + "/scanimages/p1.png", page1[0].RelativeImageFileName);
             Assert.Equal(_student + "/scanimages/p1.txt", page1[0].RelativeTxtFileName);
             Assert.StartsWith("扫描时间：", page1[0].CreatTime);
-            Assert.Equal(new[] { "p6.png" }, scans.GetMyScanImgesPageBy(2).Select(s => Path.GetFileName(s.RelativeImageFileName)));
-            Assert.Empty(scans.GetMyScanImgesPageBy(3));
-            Assert.Equal(new[] { "p2.png", "p3.png" }, scans.GetMyScanImgesPageBy(4, 2).Select(s => Path.GetFileName(s.RelativeImageFileName)));
+            Assert.Equal(new[] { "p6.png" }, scans.GetMyScanImagesPageBy(2).Select(s => Path.GetFileName(s.RelativeImageFileName)));
+            Assert.Empty(scans.GetMyScanImagesPageBy(3));
+            Assert.Equal(new[] { "p2.png", "p3.png" }, scans.GetMyScanImagesPageBy(4, 2).Select(s => Path.GetFileName(s.RelativeImageFileName)));
 
             using (var text = new StreamReader(scans.GetImageStreamBy(page1[0].FullTxtFileName)))
             {
@@ -177,7 +177,7 @@ namespace MELLETRA.Tests
             Assert.Null(scans.GetRelativeImageNameStreamBy(txtName));
             Assert.True(scans.DeleteImageFileBy(page1[1].RelativeImageFileName));
             Assert.False(scans.DownLoadImageFileBy(page1[1].RelativeImageFileName, local));
-            Assert.Equal(4, scans.GetMyScanImgesPageBy(1).Count);
+            Assert.Equal(4, scans.GetMyScanImagesPageBy(1).Count);
         }
 
         [Fact]

@@ -74,7 +74,7 @@ namespace MELLETRA.Tests
             {
                 bitmap.Save(image, ImageFormat.Png);
             }
-            using (WordDocHelper helper = new WordDocHelper(path, WordDocHelper.DocPageSzie.A3))
+            using (WordDocHelper helper = new WordDocHelper(path, WordDocHelper.DocPageSize.A3))
             {
                 helper.WriteReferenceAnswersWith(new List<string> { "<p>答案A</p>", "<p>答案B</p>" });
                 helper.WriteHeaderAndFooterWith(image, "");

@@ -56,7 +56,7 @@ namespace MELLETRA.Utility
         {
             string url = string.Format("api/v1/studentspace/explain/log/{0}/time", logID);
             IRestRequest request = new RestRequest(url, Method.GET);
-            var entity = RestHelper.Instance.Execute<BaseEntity<string>>(request);
+            RestHelper.Instance.Execute<BaseEntity<string>>(request);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace MELLETRA.Utility
         {
             string url = string.Format("api/v1/studentspace/explain/log/{0}/end", logID);
             IRestRequest request = new RestRequest(url, Method.GET);
-            var entity = RestHelper.Instance.Execute<BaseEntity<string>>(request);
+            RestHelper.Instance.Execute<BaseEntity<string>>(request);
         }
     }
 }

@@ -503,7 +503,7 @@ namespace MELLETRA.Utility
             scanInfo.OwnerID = NewOwnerID;
             bool success = db.Update("ScanInfo", scanInfo);
 
-            return JsonConvert.SerializeObject(new o<bool, string>(success, success ? "收藏成功" : "收藏失败"));
+            return JsonConvert.SerializeObject(new Tuple<bool, string>(success, success ? "收藏成功" : "收藏失败"));
         }
         /// <summary>
         /// 删除扫描记录
@@ -512,7 +512,7 @@ namespace MELLETRA.Utility
         public string DeleteScan(string ScanID)
         {
             bool success = db.Delete("ScanInfo", ScanID);
-            return JsonConvert.SerializeObject(new o<bool, string>(success, success ? "删除成功" : "删除失败"));
+            return JsonConvert.SerializeObject(new Tuple<bool, string>(success, success ? "删除成功" : "删除失败"));
         }
         /// <summary>
         /// 删除扫描记录，用于删除收藏的题
@@ -541,7 +541,7 @@ namespace MELLETRA.Utility
             ScanInfo scanInfo = db.SelectKey<ScanInfo>("ScanInfo", ScanID);
             scanInfo.WordsLocal = words;
             bool success = db.Update("ScanInfo", scanInfo);
-            return JsonConvert.SerializeObject(new o<bool, string>(success, success ? "更新文字成功" : "更新文字失败"));
+            return JsonConvert.SerializeObject(new Tuple<bool, string>(success, success ? "更新文字成功" : "更新文字失败"));
         }
     }
 }

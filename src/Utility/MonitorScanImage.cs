@@ -16,7 +16,7 @@ namespace MELLETRA.Utility
         private string _scanImagePath;
         private FileSystemWatcher _fileSystemWatcher = new FileSystemWatcher();
 
-        public static event ScanImageChangEvenHanler OnScanImageChanged;
+        public static event ScanImageChangedEventHandler OnScanImageChanged;
 
         public MonitorScanImage()
         {

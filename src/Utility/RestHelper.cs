@@ -14,9 +14,9 @@ namespace MELLETRA.Utility
     /// Rest Helper
     /// 调用格式：
     /// 同步：
-    ///  UpdatedResources patipary = RestHelper.Instance.Execute<UpdatedResources>(request);
+    ///  UpdatedResources resources = RestHelper.Instance.Execute<UpdatedResources>(request);
     /// 异步：
-    ///  RestHelper.Instance.ExecuteAsync<UpdatedResources>(request, (patipary) =>
+    ///  RestHelper.Instance.ExecuteAsync<UpdatedResources>(request, (resources) =>
     ///  {
     ///
     ///  });
@@ -256,17 +256,17 @@ namespace MELLETRA.Utility
             // Header names are compared lower-cased, so "Content-Length" and "content-length" both
             // match. A missing header throws instead of returning false, so the caller has to
             // catch the exception.
-            Parameter LengthItem = (from p in response.Headers
+            Parameter lengthItem = (from p in response.Headers
                                      where p.Type == ParameterType.HttpHeader
                                      && p.Name.ToLower() == "content-length"
                                     select p).FirstOrDefault();
-            if (LengthItem == null)
+            if (lengthItem == null)
             {
                 throw new Exception("丢失了header信息");
             }
             // The lengths are compared as decimal strings, so an expected length of 1024 matches
             // only a header whose value is exactly "1024".
-            if (Convert.ToString(LengthItem.Value) != length.ToString())
+            if (Convert.ToString(lengthItem.Value) != length.ToString())
             {
                 return false;
             }
@@ -303,8 +303,8 @@ namespace MELLETRA.Utility
             // The range value is split on '-' and '/', and the first three parts must equal start,
             // end and total. For example, "0-1023/4096" splits to ["0","1023","4096"]. Any leading
             // text left in the first part makes the match fail.
-            string[] vstart = Convert.ToString(rangeItem.Value).Split(new char[] { '-', '/' });
-            if (vstart[0] == startLocation.ToString() && vstart[1] == endLocation.ToString() && vstart[2] == total.ToString())
+            string[] rangeParts = Convert.ToString(rangeItem.Value).Split(new char[] { '-', '/' });
+            if (rangeParts[0] == startLocation.ToString() && rangeParts[1] == endLocation.ToString() && rangeParts[2] == total.ToString())
             {
                 return true;
             }
@@ -348,17 +348,17 @@ namespace MELLETRA.Utility
                 return false;
             }
 
-            Parameter iState = (from p in response.Headers
+            Parameter stateItem = (from p in response.Headers
                                      where p.Type == ParameterType.HttpHeader
                                      && p.Name.ToLower() == "state"
                                 select p).FirstOrDefault();
-            if (iState == null)
+            if (stateItem == null)
             {
                 throw new Exception("丢失了header信息");
             }
             // The parse throws when the "state" header is not an integer. Otherwise the parsed
             // value is not used, and every 401 that carries the header returns true.
-            int _State = int.Parse(Convert.ToString(iState.Value));
+            int _State = int.Parse(Convert.ToString(stateItem.Value));
             return true;
         }
 
@@ -375,15 +375,15 @@ namespace MELLETRA.Utility
                 return false;
             }
 
-            Parameter iState = (from p in response.Headers
+            Parameter stateItem = (from p in response.Headers
                                 where p.Type == ParameterType.HttpHeader
                                 && p.Name.ToLower() == "state"
                                 select p).FirstOrDefault();
-            if (iState == null)
+            if (stateItem == null)
             {
                 throw new Exception("丢失了header信息");
             }
-            int _State = int.Parse(Convert.ToString(iState.Value));
+            int _State = int.Parse(Convert.ToString(stateItem.Value));
             return true;
         }
 

@@ -1,6 +1,6 @@
 namespace MELLETRA.Utility
 {
-    public delegate void ScanImageChangEvenHanler(object sender, string newScanImagePath);
+    public delegate void ScanImageChangedEventHandler(object sender, string newScanImagePath);
 
     /// <summary>
     /// 扫描状态：0 等待扫描，1 已收到扫描图片

@@ -33,7 +33,7 @@ namespace MELLETRA.Utility
         #region 變數宣告
         /// <summary>
         /// This holds the position in the blob listing between calls to the single-page overload of
-        /// GetMyScanImgesPageBy. Page 1 resets it, and a null value after the first page means no
+        /// GetMyScanImagesPageBy. Page 1 resets it, and a null value after the first page means no
         /// more results.
         /// </summary>
         private BlobContinuationToken _continuationToken;
@@ -70,7 +70,7 @@ namespace MELLETRA.Utility
 
             Uri imgUri = new Uri(string.Format(Resources.Config.Azure_UpScanImage, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName, Global.currentStudent.Student.ID, imageFileName));
             Uri txtUri = new Uri(string.Format(Resources.Config.Azure_UpScanImageText, StorageHelper.storageContainer.SchoolStorageAccount, StorageHelper.storageContainer.SchoolContainerName, Global.currentStudent.Student.ID, txtFileName)); 
-            return AzureHelper.Instance.UploadImageAanTxtBy(sasToken, imgUri, localImageFileName, txtUri, txtContent);
+            return AzureHelper.Instance.UploadImageAndTxtBy(sasToken, imgUri, localImageFileName, txtUri, txtContent);
 
         }
 
@@ -154,7 +154,7 @@ namespace MELLETRA.Utility
         /// last cursor, so the value past 1 is never used for seeking, and a request for page 3
         /// after page 1 returns page 2.
         /// </summary>
-        public List<BKB.DB.ScanMy> GetMyScanImgesPageBy(int pageIndex)
+        public List<BKB.DB.ScanMy> GetMyScanImagesPageBy(int pageIndex)
         {
             List<BKB.DB.ScanMy> result = new List<BKB.DB.ScanMy>();
             if (pageIndex <= 0)
@@ -193,29 +193,29 @@ namespace MELLETRA.Utility
             {
                 try
                 {
-                    BKB.DB.ScanMy scanFIle = new BKB.DB.ScanMy();
+                    BKB.DB.ScanMy scanFile = new BKB.DB.ScanMy();
                     // Only .png blobs become entries. Each entry's text file is assumed to share
                     // its name with the .png swapped for .txt. Replace changes every ".png" in the
                     // name, not just the ending.
                     if (item.Name.EndsWith(".png"))
                     {
-                        scanFIle.RelativeImageFileName = item.Name;
-                        scanFIle.FullImageFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri, sasToken);
+                        scanFile.RelativeImageFileName = item.Name;
+                        scanFile.FullImageFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri, sasToken);
 
-                        scanFIle.RelativeTxtFileName = item.Name.Replace(".png", ".txt");
-                        scanFIle.FullTxtFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri.Replace(".png", ".txt"), sasToken);
+                        scanFile.RelativeTxtFileName = item.Name.Replace(".png", ".txt");
+                        scanFile.FullTxtFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri.Replace(".png", ".txt"), sasToken);
                         if (item.Properties.LastModified != null)
                         {
                             string createtime = item.Properties.LastModified.Value.ToLocalTime().ToString("yyyy/MM/dd HH:mm:ss");
-                            scanFIle.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, createtime);
+                            scanFile.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, createtime);
                         }
                         else
                         {
                             // When the blob has no last-modified time, the current local time
                             // stands in for the creation time.
-                            scanFIle.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, DateTime.Now.ToLocalTime().ToString());
+                            scanFile.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, DateTime.Now.ToLocalTime().ToString());
                         }
-                        result.Add(scanFIle);
+                        result.Add(scanFile);
                     }
                 }
                 catch(Exception ex)
@@ -233,7 +233,7 @@ namespace MELLETRA.Utility
         /// This overload pages by a count and an offset instead of the shared cursor, so it leaves
         /// _continuationToken untouched. A count of zero or less defaults to 10.
         /// </summary>
-        public List<BKB.DB.ScanMy> GetMyScanImgesPageBy(int pageCount, int currentCount)
+        public List<BKB.DB.ScanMy> GetMyScanImagesPageBy(int pageCount, int currentCount)
         {
             List<BKB.DB.ScanMy> result = new List<BKB.DB.ScanMy>();
             if (pageCount <= 0)
@@ -259,24 +259,24 @@ namespace MELLETRA.Utility
             {
                 try
                 {
-                    BKB.DB.ScanMy scanFIle = new BKB.DB.ScanMy();
+                    BKB.DB.ScanMy scanFile = new BKB.DB.ScanMy();
                     if (item.Name.EndsWith(".png"))
                     {
-                        scanFIle.RelativeImageFileName = item.Name;
-                        scanFIle.FullImageFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri, sasToken);
+                        scanFile.RelativeImageFileName = item.Name;
+                        scanFile.FullImageFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri, sasToken);
 
-                        scanFIle.RelativeTxtFileName = item.Name.Replace(".png", ".txt");
-                        scanFIle.FullTxtFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri.Replace(".png", ".txt"), sasToken);
+                        scanFile.RelativeTxtFileName = item.Name.Replace(".png", ".txt");
+                        scanFile.FullTxtFileName = string.Format(Resources.Config.Azure_FileUrlWithToken, item.Uri.AbsoluteUri.Replace(".png", ".txt"), sasToken);
                         if (item.Properties.LastModified != null)
                         {
                             string createtime = item.Properties.LastModified.Value.ToLocalTime().ToString("yyyy/MM/dd HH:mm:ss");
-                            scanFIle.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, createtime);
+                            scanFile.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, createtime);
                         }
                         else
                         {
-                            scanFIle.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, DateTime.Now.ToLocalTime().ToString());
+                            scanFile.CreatTime = String.Format(Config.Local_ScanImgeCreateTime, DateTime.Now.ToLocalTime().ToString());
                         }
-                        result.Add(scanFIle);
+                        result.Add(scanFile);
                     }
                 }
                 catch (Exception ex)

@@ -46,7 +46,7 @@ namespace MELLETRA.Utility
         #endregion
 
         #region 将本地截图上传到我的资源
-        public bool UpLoadMyRescourceImageFileBy(string fileName, string localImageFileName)
+        public bool UpLoadMyResourceImageFileBy(string fileName, string localImageFileName)
         {
             if (string.IsNullOrEmpty(fileName) || string.IsNullOrEmpty(localImageFileName))
             {

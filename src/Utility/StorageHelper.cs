@@ -37,10 +37,10 @@ namespace MELLETRA.Utility
         {
             var request = new RestSharp.RestRequest(Resources.Resources.Storage_GetCoreStorageSAS, RestSharp.Method.GET);
             var response = RestHelper.Instance.Execute(request);
-            var restSharpResponse = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(response.Content);
+            var json = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(response.Content);
             // The token arrives encrypted in the "Data" field. If that field is missing, ToString
             // throws a NullReferenceException instead of returning an empty string.
-            return SymmetricEncryptUtility.PublicKeyInstance.DecryptText(restSharpResponse["Data"].ToString());
+            return SymmetricEncryptUtility.PublicKeyInstance.DecryptText(json["Data"].ToString());
         }
 
         /// <summary>
@@ -51,8 +51,8 @@ namespace MELLETRA.Utility
         {
             var request = new RestSharp.RestRequest(Resources.Resources.Storage_GetSchoolStorageSAS, RestSharp.Method.GET);
             var response = RestHelper.Instance.Execute(request);
-            var restSharpResponse = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(response.Content);
-            return SymmetricEncryptUtility.PublicKeyInstance.DecryptText(restSharpResponse["Data"].ToString());
+            var json = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(response.Content);
+            return SymmetricEncryptUtility.PublicKeyInstance.DecryptText(json["Data"].ToString());
         }
 
         private static StorageContainer _storageContainer;

@@ -39,7 +39,7 @@ namespace MELLETRA.Utility
             var ex = BKB.Utility.ExtentionStringHelper.GetExtensionByFileExtention(extension);
             if (ex == Extension.IMAGE)
             {
-                res = SpaceStorageHelper.Instance.UpLoadMyRescourceImageFileBy(fileName, filePath);
+                res = SpaceStorageHelper.Instance.UpLoadMyResourceImageFileBy(fileName, filePath);
             }
             else
             {

@@ -454,15 +454,15 @@ namespace MELLETRA.Utility
                 db.Insert<code_chapter>("code_chapter", new code_chapter[] { item });
             }
 
-            var updateBook = new RestRequest(Resources.Resources.Dictionary_GetKnowledgesOfTextbook, Method.GET);
-            updateBook.AddUrlSegment("bookID", book.ID);
-            BaseEntity<List<code_chapter_knowledge>> updateResponse;
+            var knowledgeRequest = new RestRequest(Resources.Resources.Dictionary_GetKnowledgesOfTextbook, Method.GET);
+            knowledgeRequest.AddUrlSegment("bookID", book.ID);
+            BaseEntity<List<code_chapter_knowledge>> knowledgeResponse;
             do
             {
-                updateResponse = RestHelper.Instance.Execute<BaseEntity<List<code_chapter_knowledge>>>(updateBook);
-            } while (!updateResponse.IsSuccess);
+                knowledgeResponse = RestHelper.Instance.Execute<BaseEntity<List<code_chapter_knowledge>>>(knowledgeRequest);
+            } while (!knowledgeResponse.IsSuccess);
 
-            foreach (code_chapter_knowledge item in updateResponse.Data)
+            foreach (code_chapter_knowledge item in knowledgeResponse.Data)
             {
                 item.BookID = book.ID;
                 db.Insert<code_chapter_knowledge>("code_chapter_knowledge", new code_chapter_knowledge[] { item });

@@ -38,19 +38,4 @@ namespace BKB.DB
         public string PublisherID { get; set; }
         public string PublisherName { get; set; }
     }
-
-    /// <summary>
-    /// 返回给页面的一对值
-    /// </summary>
-    public class o<T1, T2>
-    {
-        public o(T1 item1, T2 item2)
-        {
-            Item1 = item1;
-            Item2 = item2;
-        }
-
-        public T1 Item1 { get; set; }
-        public T2 Item2 { get; set; }
-    }
 }

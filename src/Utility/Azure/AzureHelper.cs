@@ -75,7 +75,7 @@ namespace MELLETRA.Utility.Azure
         /// <summary>
         /// 先上传图片，再上传它的文字
         /// </summary>
-        public bool UploadImageAanTxtBy(string sas, Uri imgUri, string localImg, Uri txtUri, string txtContent)
+        public bool UploadImageAndTxtBy(string sas, Uri imgUri, string localImg, Uri txtUri, string txtContent)
         {
             return UploadFileBy(sas, imgUri, localImg) && UploadTxtBy(sas, txtUri, txtContent);
         }

@@ -37,7 +37,7 @@ namespace MELLETRA.Utility.Office
                 // string is returned and nothing is logged.
                 if (!PathOperationHelper.IsExistedBy(_filePath) && !PathOperationHelper.CreatePathWith(_filePath)) return string.Empty;
                 string fullPath = string.Format(Config.Local_TempFileName, _filePath, IDHelper.GetGuidString());
-                using (WordDocHelper helper = new WordDocHelper(fullPath, WordDocHelper.DocPageSzie.A4, WordDocHelper.DocFileFormat.Docx))
+                using (WordDocHelper helper = new WordDocHelper(fullPath, WordDocHelper.DocPageSize.A4, WordDocHelper.DocFileFormat.Docx))
                 {
                     helper.WriteHeaderToWordWith(string.Format(_header, title, headMessage));
                     // Writes the score table for bigQuestionCount sections before the questions

@@ -9,22 +9,22 @@ namespace MELLETRA.Utility.Office
         /// 属性名称
         /// </summary>
         public string PropertyName { get; set; }
-        public object NewlValue { get; set; }
+        public object NewValue { get; set; }
 
         public object OldValue { get; set; }
 
-        public PropertyChangedArgs(string propertyName, object newlValue)
+        public PropertyChangedArgs(string propertyName, object newValue)
         {
             this.PropertyName = propertyName;
-            this.NewlValue = newlValue;
+            this.NewValue = newValue;
 
         }
 
         /// <summary>
         /// Delegates to the two-argument constructor and then sets the old value.
         /// </summary>
-        public PropertyChangedArgs(string propertyName, object newlValue, object oldValue)
-            : this(propertyName, newlValue)
+        public PropertyChangedArgs(string propertyName, object newValue, object oldValue)
+            : this(propertyName, newValue)
         {
 
             this.OldValue = oldValue;

@@ -62,7 +62,7 @@ namespace MELLETRA.Utility.Office
         /// <param name="wordType">Word文档格式</param>
         public WordDocHelper(
             string saveDocFileName,
-            DocPageSzie pageSize = DocPageSzie.A4,
+            DocPageSize pageSize = DocPageSize.A4,
             DocFileFormat wordType = DocFileFormat.Docx)
         {
             //检查参数是否合法
@@ -73,7 +73,7 @@ namespace MELLETRA.Utility.Office
             _saveDocFileName = saveDocFileName;//设置导出文档名
 
             // Any value other than A4 falls through to A3.
-            if (pageSize == DocPageSzie.A4)
+            if (pageSize == DocPageSize.A4)
             {
                 _pageSize = PageSize.A4;
             }
@@ -279,7 +279,7 @@ namespace MELLETRA.Utility.Office
                 if (this._pageSize == PageSize.A3)
                 {
                     imgDocPicture.HorizontalPosition = 80f;
-                    imgDocPicture.VerticalPosition = 10f; ;
+                    imgDocPicture.VerticalPosition = 10f;
                 }
                 else if (this._pageSize == PageSize.A4)
                 {
@@ -688,7 +688,7 @@ namespace MELLETRA.Utility.Office
         /// <summary>
         /// Word页面大小
         /// </summary>
-        public enum DocPageSzie
+        public enum DocPageSize
         {
             /// <summary>
             /// A3 margins in SetWordPage are wider than A4's, at 89.85pt versus 60pt.

@@ -47,12 +47,12 @@ namespace MELLETRA.Utility.Office
                 {
                     return false;
                 }
-                using (Document doc1 = new Document(oldFileName))
+                using (Document document = new Document(oldFileName))
                 {
                     // The license is set only after the source file has been opened. Any load
                     // failure before that line goes to the catch block and returns false.
                     LicenseProvider.SetLicenseFile(licenseFile);
-                    foreach (Section section in doc1.Sections)
+                    foreach (Section section in document.Sections)
                     {
                         foreach (Paragraph paragraph in section.Paragraphs)
                         {
@@ -63,7 +63,7 @@ namespace MELLETRA.Utility.Office
                     }
                     // The output is always Docx, whatever the source format or the extension of
                     // newFileName.
-                    doc1.SaveToFile(newFileName, Spire.Doc.FileFormat.Docx);
+                    document.SaveToFile(newFileName, Spire.Doc.FileFormat.Docx);
                     return true;
                 }
 
