@@ -217,7 +217,7 @@ namespace MELLETRA
                         };
                         CefSettings settings = new CefSettings();
                         CefCustomScheme scheme = new CefCustomScheme {
-                            SchemeName = "jalrolin",
+                            SchemeName = SchemeHandlerFactory.SchemeName,
                             SchemeHandlerFactory = new SchemeHandlerFactory()
                         };
                         settings.RegisterScheme(scheme);
